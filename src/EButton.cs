@@ -1,0 +1,10 @@
+/// <summary>
+/// defines values of enum type
+/// </summary>
+public enum EButton
+{
+    /// <summary>
+    /// Button for starting the game
+    /// </summary>
+    StartGame, 
+}

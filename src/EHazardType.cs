@@ -1,0 +1,12 @@
+/// <summary>
+/// None means no hazard is active.
+/// </summary>
+public enum EHazardType
+{
+    None,
+    Rubble,
+	MeteorShower,
+	ToxicCloud,
+	FreezeUp,
+	Vulcano
+}

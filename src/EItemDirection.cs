@@ -1,0 +1,8 @@
+/// <summary>
+/// Orientation of a line item.
+/// </summary>
+public enum EItemDirection
+{
+	Horizontal,
+	Vertical,
+}

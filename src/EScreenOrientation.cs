@@ -1,0 +1,8 @@
+/// <summary>
+/// Backed by short.
+/// </summary>
+public enum EScreenOrientation : short
+{
+    Horizontal, 
+    Vertical, 
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Kinds of reward an unlock can grant.
+/// </summary>
+public enum EUnlockRewardType
+{
+    Diamonds,
+    Credits,
+    HardCurrency,
+    RareMaterials,
+    Item,
+    Skill,
+    Powerup,
+    Galaxy,
+}

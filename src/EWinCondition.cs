@@ -1,0 +1,8 @@
+public enum EWinCondition
+{
+    /// <summary>
+    /// Whether a level is limited by time or by moves.
+    /// </summary>
+    Time,
+    Moves,
+}

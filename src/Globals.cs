@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Has empty Start and Update.
+/// </summary>
+public class Globals : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+/// <summary>
+/// Index changed.
+/// </summary>
+public delegate void IndexChanged(int newIndex);

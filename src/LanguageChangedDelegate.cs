@@ -1,0 +1,4 @@
+/// <summary>
+/// Language changed delegate.
+/// </summary>
+public delegate void LanguageChangedDelegate();

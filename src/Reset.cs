@@ -1,0 +1,4 @@
+/// <summary>
+/// Reset object.
+/// </summary>
+public delegate void Reset();
