@@ -190,7 +190,7 @@ public class AsteroidBase : MonoBehaviour
 
         AddFinishLevelResources();
 
-        PlayerStats.Instance.PlayerFinishedLevel(Level);
+        PlayerStats.Instance.PlayerFinishedLevel(Level, true);
 
         GameManager.UnlockableContentDatabase.UpdateUnlocks(Level, LevelIndex);
     }
@@ -412,7 +412,7 @@ public class AsteroidBase : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         ResultWindow result = WindowManager.Instance.ShowWindow<ResultWindow>();
-        result.InitValues(this, isWin: true);
+        result.InitValues(this, true);
     }
 
     private void UpdateAsteroidPosition()

@@ -520,7 +520,7 @@ public class BaseGrid : MonoBehaviour
                     BlockTypesOnBoard[block.BlockType].Remove(block);
                 }
                 if (block != null && y > 0)
-                    block.Move(new Point2(block.GridCell.X, block.GridCell.Y - 1), doMove: true, doAni: true, instantHeightAdjust:true);
+                    block.Move(new Point2(block.GridCell.X, block.GridCell.Y - 1), clearOldCell: true, forceMove: true, clearSprite: true);
                 if (y == Height - 1)
                     SpawnRandomBlock(new Point2(x, y), spawnPosition: Point2.UnitY);
             }
@@ -772,6 +772,33 @@ public class BaseGrid : MonoBehaviour
             FlashPostEffect.Instance.StopFlashSin();
     }
 
+    /// <summary>
+    /// Turns a screen point (pixels from the bottom-left) into GridPanel coordinates in its rect
+    /// units, measured from the panel's top-left with y going down. False outside the panel.
+    /// </summary>
+    public bool ToGUICoords(Vector2 screenPos, out Vector2 local)
+    {
+        float scale = GameObject.Find("Canvas").GetComponent<Canvas>().scaleFactor;
+        Rect rect = GridPanelRectTransform.rect;
+
+        local = new Vector2((screenPos.x - PanelX) / scale - rect.xMin, rect.yMax - (screenPos.y - PanelY) / scale);
+
+        return local.x >= 0f && local.y >= 0f && local.x < rect.width && local.y < rect.height;
+    }
+
+    /// <summary>
+    /// The cell under a screen point, e.g. a dragged power-up icon's position.
+    /// </summary>
+    public bool GetGridCellFromPoint(Vector3 point, out Point2 gridCell)
+    {
+        Vector2 local;
+        bool onPanel = ToGUICoords(point, out local);
+
+        gridCell = new Point2((int)(local.x / CellWidth), (int)(local.y / CellHeight));
+
+        return onPanel && gridCell.X < Width && gridCell.Y < Height;
+    }
+
     #region Update methods
     
     private void UpdateIdle()
@@ -863,7 +890,7 @@ public class BaseGrid : MonoBehaviour
 
                         SpriteSheetAni spriteSheetAni = tmpAngle % 90 != 0 ? EffectManager.ConnectorDiagonal : EffectManager.ConnectorEven;
 
-                        var effect = EffectManager.AddEffect(spriteSheetAni, position: Cells[lastBlock.GridCell.X, lastBlock.GridCell.Y].position);
+                        var effect = EffectManager.AddEffect(spriteSheetAni, false, Cells[lastBlock.GridCell.X, lastBlock.GridCell.Y].position);
                         effect.transform.Rotate(Vector3.back, tmpAngle);
                         LineSegments.Add(effect);
 
@@ -1108,7 +1135,7 @@ public class BaseGrid : MonoBehaviour
                     // Decrease line blocker
                     foreach (var lineBlocker in FindAdjacentLineBlocker(element.Position))
                     {
-                        lineBlocker.DecreaseHealth();
+                        lineBlocker.DecreaseHealth(1);
 
                         if (lineBlocker.Health <= 0)
                             DestroyLineBlocker(lineBlocker.LineBlockerOrientation, lineBlocker.Index);
@@ -1394,7 +1421,7 @@ public class BaseGrid : MonoBehaviour
             if (createdBlock != null)
                 spawnBlock = createdBlock;
             else
-                spawnBlock = new BaseBlock(this, gridCell, EBlockType.Default, skipFallingAnimation: skipFallingAnimation);
+                spawnBlock = new BaseBlock(this, gridCell, EBlockType.Default, EIcon.Default, skipFallingAnimation);
         }
 
         if (spawnBlock != null)
@@ -1406,7 +1433,7 @@ public class BaseGrid : MonoBehaviour
 
             if (spawnPosition != null)
             {
-                spawnBlock.SetOffset(spawnPosition.Value);
+                spawnBlock.SetOffset((Vector2)spawnPosition.Value);
             }
 
 			//Need to set this in order to prevent the dumb uber block from leveling up
@@ -1548,7 +1575,7 @@ public class BaseGrid : MonoBehaviour
             RemoveComboType();
             //clear the indicator for the item, because it is no longer selected.
             ClearItemIndicator(DamageChain.LastInput().GridCell);
-            DamageChain.LastInput().RemoveFromCombo();
+            DamageChain.LastInput().RemoveFromCombo(false);
 
             DamageChain.RemoveLastInput();
         }
@@ -1676,7 +1703,7 @@ public class BaseGrid : MonoBehaviour
                     if (!ItemEffects.ContainsKey(element.BlockToDestroy.GridCell))
                     {
                         
-                        GameObject effect = EffectManager.AddEffect(EffectManager.ItemSelection, position: Cells[block.GridCell.X, block.GridCell.Y].position);
+                        GameObject effect = EffectManager.AddEffect(EffectManager.ItemSelection, false, Cells[block.GridCell.X, block.GridCell.Y].position);
                         ItemEffects.Add(element.BlockToDestroy.GridCell, effect);
                     }
                 }
@@ -1777,9 +1804,9 @@ public class BaseGrid : MonoBehaviour
         var lastRight = Data[right.GridCell.X, right.GridCell.Y];
         var oldLeft = left.GridCell;
 
-        left.Move(right.GridCell, doMove: true, doAni: false, instantHeightAdjust:true);
+        left.Move(right.GridCell, clearOldCell: true, forceMove: false, clearSprite: true);
 
-        lastRight.Move(oldLeft, doMove: false, doAni: false, instantHeightAdjust: true);
+        lastRight.Move(oldLeft, clearOldCell: false, forceMove: false, clearSprite: true);
     }
     
     /// <summary>
@@ -1844,7 +1871,7 @@ public class BaseGrid : MonoBehaviour
 
                     if (gridCell.Y + length - 1 < Height)
                     {
-                        Data[gridCell.X, gridCell.Y].Move(new Point2(gridCell.X, gridCell.Y + length - 1), doMove: true, doAni: false, instantHeightAdjust:true);
+                        Data[gridCell.X, gridCell.Y].Move(new Point2(gridCell.X, gridCell.Y + length - 1), clearOldCell: true, forceMove: false, clearSprite: true);
                         Drop(gridCell);
                     }
                 }
@@ -1854,7 +1881,7 @@ public class BaseGrid : MonoBehaviour
                     Point2 item_spawn;
                     if (item.CheckFallThrough(out item_spawn))
                     {
-                        Data[gridCell.X, gridCell.Y].Move(item_spawn, doMove: true, doAni: false, instantHeightAdjust: true);
+                        Data[gridCell.X, gridCell.Y].Move(item_spawn, clearOldCell: true, forceMove: false, clearSprite: true);
                         Drop(gridCell);
                     }
                 }

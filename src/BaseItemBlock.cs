@@ -138,6 +138,29 @@ public abstract class BaseItemBlock : BaseBlock {
 
 	public abstract List<DamageChainElement> FindAffectedBlocks();
 
+	/// <summary>
+	/// A block resting on an item that is frozen in place falls past it, and past other frozen
+	/// items, to the lowest empty cell below that no wall shuts off. False when the item is not
+	/// frozen or no such cell exists.
+	/// </summary>
+	public bool CheckFallThrough( out Point2 target ) {
+		target = GridCell;
+		if ( !FreezeInPlace || Parent.HasUpWall( GridCell ) )
+			return false;
+
+		var cell = GridCell;
+		while ( cell.Y + 1 < Parent.Height && !Parent.HasDownWall( cell ) ) {
+			cell.Y += 1;
+			var block = Parent.Data[cell.X, cell.Y];
+			if ( block == null )
+				target = cell;
+			else if ( !block.IsItem || !( (BaseItemBlock)block ).FreezeInPlace )
+				break;
+		}
+
+		return target != GridCell;
+	}
+
 	public override void DecreaseHealth( int amount ) {
 		base.DecreaseHealth( amount );
 

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class BaseObjective : IObjective
 {
-    public EObjectiveType ObjectiveType { get; protected set; }
+    public EObjectiveType ObjectiveType { get; set; }
 
-    public EObjectiveTarget ObjectiveTarget { get; protected set; }
+    public EObjectiveTarget ObjectiveTarget { get; set; }
 
-    public EBlockType BlockType { get; protected set; }
+    public EBlockType BlockType { get; set; }
 
-    public int Amount { get; protected set; }
+    public int Amount { get; set; }
 
     /// <summary>
     /// Block-based objectives look up BaseBlock.Icons, which throws if that block type has no icon

@@ -32,4 +32,18 @@ public enum EAsteroidType
     /// AsteroidType for test asteroids
     /// </summary>
     Test, 
+
+    /// <summary>
+    /// AsteroidType for custom asteroids
+    /// </summary>
+    Custom,
+
+    // Other names for the types above: the comet's score mode, and the galaxies of the energy
+    // cost table in order of rising cost. Declared after them, so ToString gives the names above.
+    Asteroid = Comet,
+    Empty = Comet,
+    TheWall = Rock,
+    InnerNebula = Gas,
+    RedCrescent = Ice,
+    TempleManor = Fire,
 }

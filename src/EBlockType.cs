@@ -161,5 +161,10 @@ public enum EBlockType
     /// <summary>
     /// Block is already filled with other block type
     /// </summary>
-    FilledScene 
+    FilledScene, 
+    
+    /// <summary>
+    /// Block is cooled magma
+    /// </summary>
+    MagmaCooldown
 }

@@ -5,4 +5,9 @@ public enum ECameraMode
 {
     Default, 
     Focus,
+
+    /// <summary>
+    /// The belt view of a galaxy scene, from which back returns to the galaxy map.
+    /// </summary>
+    Galaxy = Default,
 }

@@ -39,5 +39,10 @@ public enum EGameState
     /// <summary>
     /// GameState when ending sequence is playing
     /// </summary>
-    EndSequence = 32
+    EndSequence = 32,
+
+    /// <summary>
+    /// GameState while a game is being set up; the F1 debug key adds no time then.
+    /// </summary>
+    Init = 64
 }

@@ -21,5 +21,7 @@ public enum EGridInteractionState
     /// <summary>
     /// Grid is currently being destroyed. 
     /// </summary>
-    Destroy
+    Destroy,
+
+    None = Idle
 }

@@ -28,4 +28,6 @@ public enum EInputState
     /// The pointer is being dragged. The current position is different from the position of the pointer before this frame.
     /// </summary>
     Dragging, 
+
+    NoneState = None,
 }

@@ -6,5 +6,8 @@ public enum ERewardType
     Diamond,
     Material,
     Energy,
-    None
+    None,
+    Attack,
+    Diamonds = Diamond,
+    HardCurrency = Diamond
 }

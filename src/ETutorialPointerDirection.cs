@@ -11,4 +11,5 @@ public enum ETutorialPointerDirection
 	Right, 
 	UpLeft, 
 	UpRight,
+	Down,
 }

@@ -5,4 +5,5 @@ public enum EWinCondition
     /// </summary>
     Time,
     Moves,
+    Timer = Time,
 }

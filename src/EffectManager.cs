@@ -70,7 +70,7 @@ public class EffectManager : MonoBehaviour
 		return go;
 	}
 
-	public void RemoveAll(bool topLevel)
+	public void RemoveAll(bool topLevel = false)
 	{
 		if (topLevel)
 		{
@@ -98,7 +98,7 @@ public class EffectManager : MonoBehaviour
 		Destroy(container.GetChild(container.childCount - 1).gameObject);
 	}
 
-	public void DestroyFirstEffect(bool topLevel)
+	public void DestroyFirstEffect(bool topLevel = false)
 	{
 		var container = topLevel ? ContainerTop : ContainerBottom;
 

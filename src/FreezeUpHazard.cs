@@ -64,7 +64,7 @@ public class FreezeUpHazard
 
 						// The new ice inherits the spreading block's health and keeps the state of
 						// the block it covers.
-						var spawnedIce = BaseGrid.Instance.SpawnBlock(frozenBlock.GridCell, EBlockType.FreezeUp, freezeUp.Health, keepState: true) as FreezeUpBlock;
+						var spawnedIce = BaseGrid.Instance.SpawnBlock(frozenBlock.GridCell, EBlockType.FreezeUp, freezeUp.Health, skipFallingAnimation: true) as FreezeUpBlock;
 						spawnedIce.SetFrozenBlockType(frozenBlock.BlockType, frozenBlock.IconType);
 						spawnedIce.AddSpawnEffect();
 

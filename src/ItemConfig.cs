@@ -25,7 +25,7 @@ public class ItemConfig : UpgradeConfig
         IsActivated = false;
     }
 
-    public EBlockType Type { get; private set; }
+    public EBlockType Type { get; set; }
 
     public int MinChainLength { get; set; }
 

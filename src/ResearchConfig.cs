@@ -24,7 +24,7 @@ public class ResearchConfig : UpgradeConfig
     /// The private setter leaves Type unwritable for XmlSerializer, so every deserialized entry
     /// keeps the default Energy from the parameterless constructor.
     /// </summary>
-    public EResearchType Type { get; private set; }
+    public EResearchType Type { get; set; }
     public int Value1 { get; set; }
     public int Value2 { get; set; }
     public int Level { get; set; }

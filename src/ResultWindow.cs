@@ -220,7 +220,7 @@ public partial class ResultWindow : Window
         else
         {
             TutorialManager.Instance.LoseOrAbortGame();
-            TrackingDNA.Instance.LevelEnded(Asteroid.Level, success);
+            TrackingDNA.Instance.LevelEnded(Asteroid.Level, success, false);
         }
     }
 

@@ -3,17 +3,6 @@ using System;
 using System.Linq;
 
 /// <summary>
-/// Listeners get the accumulated rotation in degrees and the change applied this frame.
-/// </summary>
-public delegate void SendRotation(float rotation, float rotationSpeed);
-public delegate void IndexChanged(int index);
-
-public enum ERotationMode {
-	Manual,
-	Auto
-}
-
-/// <summary>
 /// Turns drag input into a rotation split into Parts equal segments, coasts with inertia and eases
 /// into the nearest segment once slow.
 /// </summary>

@@ -192,7 +192,7 @@ class TrackingDNA
 
         // Comets add to the persisted lifetime totals and send a different event from ordinary
         // levels.
-        if (level.AsteroidType == Level.AsteroidTypeEnum.Comet)
+        if (level.AsteroidType == EAsteroidType.Comet)
         {
             // Increment total comet value
             TotalCometsCredits += BaseGrid.Instance.LevelStorage.Credits;

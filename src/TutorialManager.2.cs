@@ -145,7 +145,7 @@ public class TutorialManager : MonoBehaviour
 	}
 
 	//try to execute game action
-	public Boolean TryExecuteGameAction(EGameAction gameAction, params Object[] args)
+	public Boolean TryExecuteGameAction(EGameAction gameAction, params object[] args)
 	{
 		// With the tutorial off or finished every action is allowed.
 		if (!IsEnabled || TutorialData.Instance.CurrentStep == ETutorialStep.EndOfTutorial)

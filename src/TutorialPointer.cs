@@ -130,6 +130,17 @@ public class TutorialPointer : MonoBehaviour, ITutorialElement {
                 transform.rotation=Quaternion.Euler(0, 0, -135);
                 OffSet=new Vector3(0, -40*ScaleFactor, 0);
                 break;
+            case ETutorialPointerDirection.Down:
+                // Mirror of Up: the arrow sits above the target and points down at it.
+                for (int i=0; i<Elements.Count; i++) {
+                    RectTransform rectTransform=Elements[i].TryGet().GetComponent<RectTransform>();
+                    Rect rect=rectTransform!=null ? rectTransform.rect : new Rect(0, 0, 40, 40);
+                    Vector3 point=Elements[i].CenterPointOnScreen();
+                    AbsolutePositions.Add(new Vector3(point.x, point.y+(20+rect.height/2)*ScaleFactor, point.z));
+                }
+                transform.rotation=Quaternion.Euler(0, 0, 45);
+                OffSet=new Vector3(0, 40*ScaleFactor, 0);
+                break;
             case ETutorialPointerDirection.UpLeft:
                 for (int i=0; i<Elements.Count; i++) {
                     RectTransform rectTransform=Elements[i].TryGet().GetComponent<RectTransform>();

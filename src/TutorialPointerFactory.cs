@@ -14,8 +14,8 @@ public class TutorialPointerFactory
 		List<Point2> elements,
 		bool loop,
 		float speed,
-		float wait,
-		bool disableOnTouch
+		float wait=0f,
+		bool disableOnTouch=false
 	) {
 		Transform cellParent=GameObject.Find("Cells").transform;
 		var childElements=new List<Child>();
@@ -40,8 +40,8 @@ public class TutorialPointerFactory
 		List<Transform> elements,
 		bool loop,
 		float speed,
-		float wait,
-		bool disableOnTouch
+		float wait=0f,
+		bool disableOnTouch=false
 	) {
 		var childElements=new List<Child>();
 		foreach (Transform elementTransform in elements)

@@ -71,7 +71,7 @@ public class UpgradeHandler : MonoBehaviour {
 
 	private void Update() {
 		for(int i = 0; i < this.PowerupIcons.Count; i++) {
-			if(SelectedPowerupIndex == i && CameraHandler.Focus != null && CameraHandler.Focus.GameState == EGameState.Moving && BaseGrid.Instance.IsEnabled && BaseGrid.Instance.GridInteractionState == EInputState.None) {
+			if(SelectedPowerupIndex == i && CameraHandler.Focus != null && CameraHandler.Focus.GameState == EGameState.Moving && BaseGrid.Instance.IsEnabled && BaseGrid.Instance.GridInteractionState == EGridInteractionState.Idle) {
 				this.PowerupIcons[i].position = new Vector3(InputHandler.LastTouchPosition.x, InputHandler.LastTouchPosition.y, this.PowerupDefaultLocations[i].position.z);
 				Point2 gridCell;
 
@@ -130,7 +130,7 @@ public class UpgradeHandler : MonoBehaviour {
 				BaseGrid.Instance.DamageChain.Clear();
 			}
 		}
-		if(BaseGrid.Instance.IsEnabled && BaseGrid.Instance.GridInteractionState == EInputState.None) {
+		if(BaseGrid.Instance.IsEnabled && BaseGrid.Instance.GridInteractionState == EGridInteractionState.Idle) {
 			BaseGrid.Instance.RefreshHighlight();
 		}
 		this.SelectedPowerupIndex = -1;

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: registers one builder per scene with the engine stand-in, starts the log files,
+/// loads "splash" and runs the commands from the file named by args[0], else from standard input.
+/// </summary>
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        LogOutput.Instance.Init();
+        LogFileOutputHandler.Active = true;
+        Boot();
+        using (TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In)
+            Engine.Run(input, Console.Out);
+        LogOutput.Instance.Dispose();
+    }
+
+    /// <summary>Registers the scene builders and loads the first scene (tests call this in-process).</summary>
+    public static void Boot()
+    {
+        Engine.RegisterScene("splash", SplashScene.Build);
+        Engine.RegisterScene("galaxy_map", GalaxyMapScene.Build);
+        foreach (var type in new[] { EAsteroidType.Rock, EAsteroidType.Gas, EAsteroidType.Ice, EAsteroidType.Fire })
+            Engine.RegisterScene("Galaxy" + type, () => GalaxyScene.Build(type));
+        Engine.RegisterScene("SpaceStation", StationScene.Build);
+        Engine.RegisterScene("GalaxyComet", () => GalaxyScene.Build(EAsteroidType.Comet));
+        Engine.LoadScene("splash");
+    }
+}
