@@ -780,8 +780,9 @@ public class BaseGrid : MonoBehaviour
     {
         float scale = GameObject.Find("Canvas").GetComponent<Canvas>().scaleFactor;
         Rect rect = GridPanelRectTransform.rect;
+        Vector3 pivot = GridPanelRectTransform.position;
 
-        local = new Vector2((screenPos.x - PanelX) / scale - rect.xMin, rect.yMax - (screenPos.y - PanelY) / scale);
+        local = new Vector2((screenPos.x - pivot.x) / scale - rect.xMin, rect.yMax - (screenPos.y - pivot.y) / scale);
 
         return local.x >= 0f && local.y >= 0f && local.x < rect.width && local.y < rect.height;
     }

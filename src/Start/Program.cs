@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The start: registers one builder per scene with the engine stand-in, starts the log files,
@@ -16,6 +17,8 @@ public static class Program
         using (TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In)
             Engine.Run(input, Console.Out);
         LogOutput.Instance.Dispose();
+        var cam = Camera.main; Console.WriteLine("CAM " + (cam == null ? "null" : cam.transform.position + " " + cam.transform.rotation + " rect " + cam.rect));
+        foreach (var c in Object.FindObjectsOfType<Collider>()) Console.WriteLine("COL " + c.name + " " + c.transform.position + " en=" + c.enabled + " scr=" + (cam == null ? "" : cam.WorldToScreenPoint(c.transform.position).ToString()));
     }
 
     /// <summary>Registers the scene builders and loads the first scene (tests call this in-process).</summary>

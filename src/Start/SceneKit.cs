@@ -112,16 +112,16 @@ public class SceneKit
 
     Transform Popup(string name, bool button)
     {
-        var rt = Img(name, Prefabs, W / 2, 180, W, 360).rectTransform;
+        var rt = Img(name, Prefabs, W / 2, 150, W, 300).rectTransform;
         rt.pivot = new Vector2(0.5f, 0f);
         rt.position = new Vector3(W / 2, 0, 0);
         rt.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
         var popup = rt.gameObject.AddComponent<TutorialPopup>();
-        popup.Description = Loc("TutorialDescription", rt, W / 2, 240, 1000, 200, "TutorialText02");
+        popup.Description = Loc("TutorialDescription", rt, W / 2, 200, 1000, 160, "TutorialText02");
         if (button)
         {
-            var b = Btn("TutorialButton", rt, W / 2, 70, 420, 100, popup.OnButtonPressed);
-            popup.ButtonText = Loc("Label", b.transform, W / 2, 70, 420, 100, "TutorialConfirmationButton");
+            var b = Btn("TutorialButton", rt, W / 2, 60, 420, 90, popup.OnButtonPressed);
+            popup.ButtonText = Loc("Label", b.transform, W / 2, 60, 420, 90, "TutorialConfirmationButton");
         }
         return rt;
     }
@@ -142,6 +142,7 @@ public class SceneKit
     {
         var rt = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
         if (parent != null) rt.SetParent(parent, false);
+        rt.gameObject.AddComponent<CanvasRenderer>();
         Place(rt, x, y, w, h);
         return rt;
     }

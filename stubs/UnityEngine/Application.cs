@@ -37,13 +37,10 @@ namespace UnityEngine
 
         public static string dataPath { get { return Engine.DataPath; } }
         public static string persistentDataPath { get { return Engine.PersistentDataPath; } }
-        public static string temporaryCachePath { get { return Engine.PersistentDataPath; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string version { get { return "1.0"; } }
         public static int targetFrameRate { get; set; } = 30;
         public static bool runInBackground { get; set; }
@@ -73,10 +70,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message?.ToString() ?? "Null", false); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message?.ToString() ?? "Null", true); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine("Exception: " + exception);
@@ -89,14 +84,11 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void Break() { }
     }
 
     public static class SystemInfo
     {
         public static string operatingSystem { get { return "Android OS (stand-in)"; } }
-        public static string deviceModel { get { return "stand-in device"; } }
-        public static string deviceUniqueIdentifier { get { return "00000000-0000-0000-0000-000000000000"; } }
     }
 
     public static class Handheld

@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public Component[] GetComponents(Type type) { return gameObjectField.GetComponents(type); }
         public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
@@ -31,13 +30,11 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObjectField.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
         public Component GetComponentInParent(Type type) { return gameObjectField.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObjectField.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectField.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectField.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -62,8 +59,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started, enableCalled;
-
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

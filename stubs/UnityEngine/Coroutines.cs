@@ -30,7 +30,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -85,7 +84,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public bool isDone { get { return finished; } }
         public string error { get { return finished ? err : null; } }
-        public float progress { get { return finished ? 1f : 0f; } }
         public byte[] bytes { get { return finished ? (data ?? new byte[0]) : new byte[0]; } }
         public string text { get { return finished && data != null ? System.Text.Encoding.UTF8.GetString(data) : ""; } }
         public Texture2D texture
@@ -93,6 +91,5 @@ namespace UnityEngine
             get { return new Texture2D(2, 2); }
         }
         public void Dispose() { }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
     }
 }

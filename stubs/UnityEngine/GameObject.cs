@@ -48,7 +48,6 @@ namespace UnityEngine
                 return !destroyed;
             }
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -102,11 +101,6 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 
@@ -138,13 +132,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = transformField; !ReferenceEquals(t, null); t = t.parentField)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
 
         /// Pre-order walk of this object and its descendants (skips inactive ones unless includeInactive).
         internal IEnumerable<GameObject> Subtree(bool includeInactive)
@@ -175,10 +162,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var go in Subtree(false).ToArray()) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         // ---- find ----
         public static GameObject Find(string name)
@@ -199,8 +182,5 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return key != KeyCode.None && held == key; }
         public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && down == key; }
         public static bool GetKeyUp(KeyCode key) { return key != KeyCode.None && up == key; }
-        public static bool anyKeyDown { get { return down != KeyCode.None || GetMouseButtonDown(0); } }
 
         internal static bool HasQueued { get { return touchQueue.Count > 0 || keyQueue.Count > 0; } }
         internal static void Queue(Vector2 pos, TouchPhase phase) { touchQueue.Enqueue((pos, phase)); }
@@ -76,13 +75,10 @@ namespace UnityEngine
         static float scale = 1f;
         public static float deltaTime { get; private set; } = Step;
         public static float unscaledDeltaTime { get; private set; } = Step;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime { get; set; } = Step;
-        public static float fixedTime { get { return time; } }
         public static int frameCount { get; private set; }
         public static int captureFramerate { get; set; }
         public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
@@ -113,14 +109,7 @@ namespace UnityEngine
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-        public static float dpi { get { return 420f; } }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static Resolution currentResolution { get { return new Resolution { width = 1080, height = 1920, refreshRate = 60 }; } }
-        public static int sleepTimeout { get; set; } = -2;
-        public static bool autorotateToPortrait { get; set; } = true;
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static bool fullScreen { get; set; } = true;
     }
 }

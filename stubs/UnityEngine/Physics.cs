@@ -35,22 +35,13 @@ namespace UnityEngine
                 return any;
             }
         }
-        public static Camera[] allCameras { get { return Engine.cameras.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToArray(); } }
 
         public Rect pixelRect
         {
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
             set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-        float aspectOverride;
-        public float aspect
-        {
-            get { if (aspectOverride > 0) return aspectOverride; var r = pixelRect; return r.height == 0 ? 1f : r.width / r.height; }
-            set { aspectOverride = value; }
-        }
-        public void ResetAspect() { aspectOverride = 0; }
+        public float aspect { get { var r = pixelRect; return r.height == 0 ? 1f : r.width / r.height; } }
 
         float HalfHeight(float depth)
         {
@@ -73,17 +64,6 @@ namespace UnityEngine
             var local = new Vector3(nx * hw, ny * hh, z);
             return transform.position + QMath.Rotate(transform.rotation, local);
         }
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            var s = WorldToScreenPoint(position); var r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
-        }
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(ViewportToScreenPoint(position)); }
         public Ray ScreenPointToRay(Vector3 position)
         {
             if (orthographic)
@@ -125,8 +105,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 1 << 2;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
@@ -136,8 +114,6 @@ namespace UnityEngine
             hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
             return hits.Length > 0;
         }
-        public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h); }
-        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray, out h, maxDistance); }
         public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask = DefaultRaycastLayers)
         {

@@ -152,8 +152,5 @@ namespace UnityEngine
             var one = Placeholder(systemTypeInstance, (path ?? "").Split('/').Last());
             return one == null ? new Object[0] : new[] { one };
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true, progressValue = 1f }; }
     }
 }

@@ -56,8 +56,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
         public Vector3 TransformDirection(Vector3 d) { return QMath.Rotate(rotation, d); }
-        public Vector3 InverseTransformDirection(Vector3 d) { return QMath.Rotate(QMath.Inverse(rotation), d); }
-        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(new Vector3(0, 0, 0)); }
 
         // ---- hierarchy ----
         public Transform parent { get { return parentField; } set { SetParent(value, true); } }
@@ -87,8 +85,6 @@ namespace UnityEngine
             parentField = p;
             if (!ReferenceEquals(p, null)) p.children.Add(this);
         }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (var t = this; !ReferenceEquals(t, null); t = t.parentField) if (ReferenceEquals(t, p)) return true; return false; }
 
         public Transform Find(string path)
         {
@@ -164,7 +160,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
@@ -176,28 +171,9 @@ namespace UnityEngine
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
         public Vector2 anchoredPosition { get { var p = localPosition; return new Vector2(p.x, p.y); } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
-        public Vector2 offsetMin
-        {
-            get { var r = rect; var p = anchoredPosition; return new Vector2(p.x + r.x, p.y + r.y); }
-            set { var max = offsetMax; SetOffsets(value, max); }
-        }
-        public Vector2 offsetMax
-        {
-            get { var r = rect; var p = anchoredPosition; return new Vector2(p.x + r.x + r.width, p.y + r.y + r.height); }
-            set { var min = offsetMin; SetOffsets(min, value); }
-        }
-        void SetOffsets(Vector2 min, Vector2 max)
-        {
-            sizeDelta = new Vector2(max.x - min.x, max.y - min.y);
-            anchoredPosition = new Vector2(min.x + pivot.x * sizeDelta.x, min.y + pivot.y * sizeDelta.y);
-        }
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
         }
         public void GetWorldCorners(Vector3[] corners)
         {
