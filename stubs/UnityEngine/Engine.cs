@@ -325,10 +325,10 @@ namespace UnityEngine
         }
 
         // ---- the loop ----
-        static readonly List<(string kind, string text, Rect rect)> guiRecords = new List<(string, string, Rect)>();
-        static List<(string kind, string text, Rect rect)> lastGui = new List<(string, string, Rect)>();
+        static readonly List<(string kind, string text, Rect rect, Color color)> guiRecords = new List<(string, string, Rect, Color)>();
+        static List<(string kind, string text, Rect rect, Color color)> lastGui = new List<(string, string, Rect, Color)>();
 
-        public static void RecordGui(string kind, string text, Rect r) { guiRecords.Add((kind, text, r)); }
+        public static void RecordGui(string kind, string text, Rect r) { guiRecords.Add((kind, text, r, GUI.contentColor)); }
 
         static List<MonoBehaviour> Ordered()
         {
@@ -377,6 +377,7 @@ namespace UnityEngine
                 RunInvokes();
                 RunCoroutines(false);
                 foreach (var b in order) if (b.started && Live(b)) Call(b, "LateUpdate");
+                foreach (var b in order) if (b.started && Live(b) && FindMethod(b.GetType(), "OnPostRender", 0) != null && b.GetComponent<Camera>() != null) Call(b, "OnPostRender");
                 guiRecords.Clear();
                 foreach (var b in order) if (b.started && Live(b)) Call(b, "OnGUI");
                 lastGui = guiRecords.ToList();
@@ -500,6 +501,8 @@ namespace UnityEngine
                 var tog = go.GetComponent<UnityEngine.UI.Toggle>();
                 if (tog != null) line.Append("  toggle(").Append(tog.isOn ? "on" : "off").Append(')');
                 if (line.Length == 0) continue;
+                var graphic = go.GetComponent<UnityEngine.UI.Graphic>();
+                if (graphic != null && btn == null && tog == null && graphic.color.a <= 0f && (txt == null || txt.text == "")) continue;  // fully transparent
                 float alpha = PointerEvents.GroupAlpha(go);
                 if (alpha < 1f) line.Append("  alpha=").Append(alpha.ToString("0.##", CultureInfo.InvariantCulture));
                 var r = ((RectTransform)go.transform).ScreenRect();
@@ -509,7 +512,8 @@ namespace UnityEngine
             }
             foreach (var g in lastGui)
                 sb.Append("[gui] ").Append(g.kind.ToLowerInvariant()).Append(" \"").Append(Esc(g.text)).Append("\" @(").Append(I(g.rect.x)).Append(',').Append(I(g.rect.y))
-                  .Append(") ").Append(I(g.rect.width)).Append('x').Append(I(g.rect.height)).Append('\n');
+                  .Append(") ").Append(I(g.rect.width)).Append('x').Append(I(g.rect.height))
+                  .Append(g.color == Color.white ? "" : "  color=" + Hex(g.color)).Append('\n');
             var cam = Camera.main;
             if (cam != null)
                 foreach (var col in colliders.ToArray())
@@ -521,6 +525,7 @@ namespace UnityEngine
                 }
             return sb.ToString();
         }
+        static string Hex(Color32 c) { return string.Format("#{0:x2}{1:x2}{2:x2}{3:x2}", c.r, c.g, c.b, c.a); }
         static string I(float f) { return ((int)Math.Round(f)).ToString(CultureInfo.InvariantCulture); }
         static string Esc(string s) { return (s ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "").Replace("\n", "\\n"); }
         internal static string PathOf(Transform t)
