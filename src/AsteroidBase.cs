@@ -287,6 +287,7 @@ public class AsteroidBase : MonoBehaviour
 
             // switch state
             GameState = EGameState.Landing;
+            AsteroidManager.Focus = transform;
             // Only comets get a countdown; other asteroids start with a zero timer and move to
             // Moving on the first landing update.
             landingTimer = (Level.AsteroidType == EAsteroidType.Comet) ? MaxLandingTimer : new TimeSpan();
@@ -345,6 +346,8 @@ public class AsteroidBase : MonoBehaviour
             GameObject asteroidsObject = GameObject.Find("AsteroidManagerGO");
             foreach (Transform asteroidTransform in asteroidsObject.transform)
                 asteroidTransform.gameObject.SetActive(true);
+            foreach (Transform debrisTransform in GameObject.Find("DebrisManagerGO").transform)
+                debrisTransform.gameObject.SetActive(true);
 
             ToggleChildren();
 
@@ -380,7 +383,7 @@ public class AsteroidBase : MonoBehaviour
                 Level.UpdateStoredData(Level, true);
 
                 // Unlocks the next level only when one exists in the asteroid list.
-                if (LevelIndex + 1 < AsteroidManager.Instance.Asteroids.Count)
+                if (LevelIndex + 1 <= AsteroidManager.Instance.Asteroids.Count)
                     Level.Unlock(LevelIndex + 1);
 
                 GameState = EGameState.EndSequence;

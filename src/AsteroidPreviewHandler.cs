@@ -172,6 +172,17 @@ public class AsteroidPreviewHandler : MonoBehaviour
                     // than the container type.
                     text = string.Format("{0}", Mathf.Max(0, level.Objectives[i].Amount - (!BaseBlock.DestroyedBlockCount.ContainsKey(level.Objectives[i].BlockType) ? 0 : BaseBlock.DestroyedBlockCount[level.Objectives[i].BlockType])));
                     break;
+                // The health goals show the damage still to deal, CollectCredits the credits
+                // still to earn.
+                case EObjectiveType.ReduceHealthTo:
+                    text = string.Format("{0}", Mathf.Max(0, Mathf.CeilToInt(CameraHandler.Focus.Health) - level.Objectives[i].Amount));
+                    break;
+                case EObjectiveType.ReduceHealthBy:
+                    text = string.Format("{0}", Mathf.Max(0, Mathf.CeilToInt(CameraHandler.Focus.Health - CameraHandler.Focus.MaxHealth) + level.Objectives[i].Amount));
+                    break;
+                case EObjectiveType.CollectCredits:
+                    text = string.Format("{0}", Mathf.Max(0, level.Objectives[i].Amount - ResourceManager.Instance.ConvertResourcesToCredits(level, BaseGrid.Instance.BlocksDestroyed)));
+                    break;
                 // An unrecognised objective type is logged and leaves the text empty, but the tick
                 // state below is still applied.
                 default:

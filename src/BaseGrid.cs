@@ -276,10 +276,8 @@ public class BaseGrid : MonoBehaviour
         if (level != null)
             CurrentLevel = level;
 
-        if (CurrentLevel.HazardTypes != null)
-        {
-            HazardManager.Instance.InitializeHazards(CurrentLevel.HazardTypes.ToList());
-        }
+        // A level without hazard types has none, so no earlier level's hazards run on.
+        HazardManager.Instance.InitializeHazards((CurrentLevel.HazardTypes ?? new EHazardType[0]).ToList());
 
         WinCondition = CurrentLevel.WinCondition;
         MaxMoves = CurrentLevel.Moves;

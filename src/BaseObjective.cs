@@ -41,7 +41,8 @@ public class BaseObjective : IObjective
 
     /// <summary>
     /// Evaluates the objective against live state: the focused asteroid's health and the
-    /// destroyed-block tally. CollectCredits and any unknown type never count as met.
+    /// destroyed-block tally. CollectCredits counts the credits the blocks destroyed so far pay;
+    /// an unknown type never counts as met.
     /// </summary>
     public virtual bool CheckObjectiveCondition()
     {
@@ -57,6 +58,9 @@ public class BaseObjective : IObjective
 
             case EObjectiveType.DestroyAsteroid:
                 return (CameraHandler.Focus.Health <= 0);
+
+            case EObjectiveType.CollectCredits:
+                return ResourceManager.Instance.ConvertResourcesToCredits(CameraHandler.Focus.Level, BaseGrid.Instance.BlocksDestroyed) >= Amount;
 
             case EObjectiveType.OpenContainer:
                 // A block type that has never been destroyed has no entry in the tally and counts

@@ -97,7 +97,7 @@ public class DeviceConsole : MonoBehaviour
 	}
 
 	public static void Log(string text, string stackTrace, LogType type) {
-		if(Instance == null || !Instance.IsEnabled)
+		if(Instance == null || !Instance.IsEnabled && type != LogType.Exception && type != LogType.Error)
 		{
 			return;
 		}

@@ -56,15 +56,10 @@ public class Level
                     if (prop == null)
                         continue;
 
-                    var value = prop.GetValue(level, null) as object[];
-                    if (value != null)
-                    {
-                        if (index < value.Length)
-                        {
-                            p.SetValue(null, value[index], null);
-                        }
-                        index++;
-                    }
+                    // A missing array or entry sets 0, so no earlier level's value stays.
+                    var value = prop.GetValue(level, null) as object[] ?? new object[0];
+                    p.SetValue(null, index < value.Length ? value[index] : 0, null);
+                    index++;
                 }
             }
 

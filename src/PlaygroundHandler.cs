@@ -28,6 +28,8 @@ public class PlaygroundHandler
         // Instance is only set here, so the static accessor stays null until Init has run.
         Instance = this;
         EventHandler = new PlaygroundEventHandler();
+        // The profile is asked for after each login; ProfileUI shows it when it arrives.
+        EventHandler.OnLogin += GetUserProfile;
         // The handler must exist before it is registered, because later methods write futures into
         // it.
         playground.GetFacade().GetEventsClient().RegisterEventCallback(this.EventHandler);

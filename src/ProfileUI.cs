@@ -14,6 +14,14 @@ public class ProfileUI : MonoBehaviour
     public void Awake()
     {
         LogoutButton.gameObject.SetActive(false);
+        PlaygroundHandler.Instance.EventHandler.OnUserDataReceived += OnLogin;
+        PlaygroundHandler.Instance.EventHandler.OnLogout += OnLogout;
+    }
+
+    public void OnDestroy()
+    {
+        PlaygroundHandler.Instance.EventHandler.OnUserDataReceived -= OnLogin;
+        PlaygroundHandler.Instance.EventHandler.OnLogout -= OnLogout;
     }
 
     public void OnLogin(Playground.UplayProfile profile)

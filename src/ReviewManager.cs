@@ -141,8 +141,7 @@ public class ReviewManager
             NextReviewPopup = DateTime.Now + new TimeSpan(postponeTellWhy[CurrentTellWhyIteration], 0, 0, 0);
         }
 
-        // This advances CurrentRateIteration, not CurrentTellWhyIteration.
-        CurrentRateIteration++;
+        CurrentTellWhyIteration++;
 
         SaveData();
     }

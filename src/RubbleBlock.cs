@@ -111,6 +111,11 @@ public class RubbleBlock : BaseBlock
                 var spawnedBlock = Parent.SpawnBlock(GridCell, EBlockType.Magma, 1);
                 spawnedBlock.IsInvincibleForThisRound = true;
                 break;
+            case ERewardType.Diamond:
+                reward.Use();
+                Object.FindObjectOfType<RewardFeedbackUI>().ShowRewardFeedback(reward, GridCell);
+                TrackingDNA.Instance.HardCurrencyFromBoard += reward.Amount;
+                break;
             case ERewardType.Material:
                 reward.Use();
                 Object.FindObjectOfType<RewardFeedbackUI>().ShowRewardFeedback(reward, GridCell);

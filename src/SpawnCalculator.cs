@@ -60,7 +60,10 @@ public class SpawnCalculator
             return randoms.Random().BlockType;
         }
 
+        // With only override entries their shares are stretched to fill the whole roll, so the
+        // sum starts again from 0.
         scaleFactor = 1/sum;
+        bar = 0;
         foreach (BlockTypeSpawnProbability blockSpawnProbability in overrides)
         {
             float tmp = blockSpawnProbability.SpawnCurve.Evaluate(lerp*blockSpawnProbability.SpawnCurve.keys.Last().time);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -131,7 +132,7 @@ public class TrackingFlurry
         dateLastConnection = DateTime.Now.ToString ();
 
         // Compute the total number of levels
-        foreach (EAsteroidType type in Enum.GetValues (typeof(EAsteroidType))) {
+        foreach (EAsteroidType type in Enum.GetValues (typeof(EAsteroidType)).Cast<EAsteroidType> ().Distinct ()) {
             switch (type) {
             case EAsteroidType.Test:
             case EAsteroidType.Comet:

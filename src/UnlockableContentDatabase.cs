@@ -57,7 +57,7 @@ public class UnlockableContentDatabase
     /// </summary>
     public void UpdateUnlocks(Level level, int levelIndex){
         // The last level has no successor, so nothing is unlocked and the camera does not rotate.
-        if(levelIndex < BaseGrid.Levels.Count - 1){
+        if(levelIndex < BaseGrid.Levels.Count){
             //Unlock Next Level
             Level.Unlock(levelIndex + 1);
             

@@ -155,6 +155,7 @@ public class Window : MonoBehaviour
 	/// </summary>
 	public void Minimize()
 	{
+		group = GetComponent<CanvasGroup>();
 		AnimateHide(false);
 
 		group.blocksRaycasts = false;

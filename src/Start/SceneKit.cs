@@ -48,7 +48,7 @@ public class SceneKit
     }
 
     /// <summary>
-    /// The objects each scene has: input, the kept fade and audio, the managers (game scenes),
+    /// The objects each scene has: input, the kept audio, the fade, the managers (game scenes),
     /// the window manager, the main camera (game scenes) and the canvas.
     /// </summary>
     public void Common(bool game)
@@ -57,15 +57,16 @@ public class SceneKit
         Root("EventSystem").AddComponent<EventSystem>();
         if (kept == null)
         {
-            // A new boot in the same process: UnitySingleton must not remember the old copies.
+            // Audio is kept (music runs on across loads). A new boot in the same process must not
+            // find the old copies in UnitySingleton's list.
             SetStatic(typeof(UnitySingleton), "classes", null);
-            kept = Root("Persistent");
-            var fade = Art(kept.AddComponent<SceneTransition>());
-            fade.FadeSpeed = 2f;
-            Art(kept.AddComponent<SFXManager>());
+            kept = Root("Audio");
+            var sfx = Art(kept.AddComponent<SFXManager>());
             Art(kept.AddComponent<BGMManager>());
-            kept.AddComponent<UnitySingleton>().Key = fade;
+            kept.AddComponent<UnitySingleton>().Key = sfx;
         }
+        // One per scene: a kept one would go on turning the new camera with the old zoom rotations.
+        Art(Root("SceneTransition").AddComponent<SceneTransition>()).FadeSpeed = 2f;
         if (game)
         {
             var gm = Root("GameManager");
@@ -92,6 +93,7 @@ public class SceneKit
     public void Activate(bool game = true)
     {
         if (game) UI("TutorialMessages", Canvas, W / 2, H / 2, 0, 0);
+        MessageKit.Add(this);
         var bg = Img("WindowBackground", Canvas, W / 2, H / 2, W, H);
         var g = Group(bg.rectTransform, false);
         g.alpha = 0f;

@@ -11,6 +11,12 @@ public static class SplashScene
     {
         var k = new SceneKit();
         k.Common(false);
+        // The online services, kept across scenes. Awake order: values, handler, initializer.
+        var ubi = k.Root("UbiServices");
+        ubi.AddComponent<PlaygroundValueInitializer>();
+        ubi.AddComponent<UnitySingleton>().Key = ubi.AddComponent<UbiServiceHandler>();
+        ubi.AddComponent<PlaygroundInitializer>();
+        Art(ubi.AddComponent<BlackFade>());
         WindowPrefabs.Legal(k);
         var splash = k.Root("SplashScreen").AddComponent<SplashScreenScript>();
         splash.AsteroidMinerKayArt = Img("AsteroidMinerKayArt", k.Canvas, W / 2, H / 2, W, H);

@@ -27,6 +27,7 @@ public static class StationScene
         if (MSDKHandler.Instance == null) new MSDKHandler();
         var misc = k.Root("StationServices");
         misc.AddComponent<PushNotificationManager>();
+        Art(misc.AddComponent<AssetHandler>());
         misc.AddComponent<SceneSoundStarter>().Music = SceneSoundStarter.SceneMusic.SpaceStation;
 
         var c = k.Canvas;
@@ -44,6 +45,11 @@ public static class StationScene
         var research = Panel<ResearchUI>(c, "ResearchPanel", "Research center");
         var hub = Panel<BasePanel>(c, "CommunicationHubPanel", "Communication hub");
         Cap(Btn("ConnectButton", hub.transform, W / 2, 400, 500, 120, navigator.ShowConnectUI), "Connect");
+        var profile = UI("Profile", hub.transform, W / 2, 600, 1000, 120).gameObject.AddComponent<ProfileUI>();
+        profile.AvatarImage = Img("AvatarImage", profile.transform, 110, 600, 100, 100);
+        profile.PlayerName = Txt("PlayerName", profile.transform, 420, 600, 480, 90);
+        profile.LogoutButton = Cap(Btn("LogoutButton", profile.transform, 860, 600, 260, 100, () => PlaygroundHandler.Instance.Logout()), "Log out");
+        Cap(Btn("SignInButton", hub.transform, W / 2, 250, 500, 120, () => Object.FindObjectOfType<PlaygroundInitializer>().LaunchAuthentication()), "Sign in");
         var hall = Panel<HallOfFameUI>(c, "HallOfFamePanel", "Hall of fame");
         var control = Panel<ControlUI>(c, "ControlCenterPanel", "Control center");
         var connection = Panel<ConnectionUI>(c, "ConnectionPanel", "Connection");

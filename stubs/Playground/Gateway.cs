@@ -44,10 +44,15 @@ public static class Gateway {
   internal static string PathOf(string name, uint version) {
     return (templates.TryGetValue(name ?? "", out var t) ? t : "/v{version}/" + name).Replace("{version}", version.ToString());
   }
-  internal static string AvatarUrl(string profileId) { Start(); return BaseUrl + "/v1/profiles/" + profileId + "/avatar"; }
+  internal static string AvatarUrl(string profileId) { OnDemand(); return BaseUrl + "/v1/profiles/" + profileId + "/avatar"; }
+
+  static bool stopped;
+  /// <summary>The SDK's on-demand start: does nothing after Stop, so the URLs then point at port 0, where nothing answers.</summary>
+  internal static void OnDemand() { lock (Gate) if (!stopped) Start(); }
 
   public static void Start() {
     lock (Gate) {
+      stopped = false;
       if (listener != null) return;
       int.TryParse(Environment.GetEnvironmentVariable("PLAYGROUND_GATEWAY_PORT"), out int port);
       if (port == 0) { var t = new TcpListener(IPAddress.Loopback, 0); t.Start(); port = ((IPEndPoint)t.LocalEndpoint).Port; t.Stop(); }
@@ -59,7 +64,8 @@ public static class Gateway {
     }
   }
 
-  public static void Stop() { lock (Gate) { listener?.Close(); listener = null; Port = 0; } }
+  /// <summary>Stops the server; it stays unreachable until Start is called again.</summary>
+  public static void Stop() { lock (Gate) { stopped = true; listener?.Close(); listener = null; Port = 0; } }
 
   /// <summary>Forgets sessions and everything received; the server keeps running.</summary>
   public static void Reset() { lock (Gate) { sessions.Clear(); Entities.Clear(); Notifications.Clear(); Requests.Clear(); Documents.Clear(); owned = null; } }

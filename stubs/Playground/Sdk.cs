@@ -116,9 +116,9 @@ public class AuthenticationClient {
 }
 
 public class ConfigurationClient {
-  public FutureVoid FetchConfig() { return new FutureVoid(SignIn.Job(() => { Gateway.Start(); return null; })); }
+  public FutureVoid FetchConfig() { return new FutureVoid(SignIn.Job(() => { Gateway.OnDemand(); return null; })); }
   /// <summary>The loopback gateway's URL of a resource, with {profileId}/{entityId} placeholders where the resource has them.</summary>
-  public string GetGatewayResourcesUrl(string name, uint version) { Gateway.Start(); return Gateway.BaseUrl + Gateway.PathOf(name, version); }
+  public string GetGatewayResourcesUrl(string name, uint version) { Gateway.OnDemand(); return Gateway.BaseUrl + Gateway.PathOf(name, version); }
 }
 
 public class ProfileClient {

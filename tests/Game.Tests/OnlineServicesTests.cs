@@ -1,0 +1,132 @@
+using System.Collections.Generic;
+using System.Linq;
+using Playground;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class OnlineServicesTests
+    {
+        static readonly List<string> Results = new List<string>();
+
+        /// <summary>Starts the program and signs in the local profile the way the game does.</summary>
+        static SessionInfo SignedIn()
+        {
+            Program.Boot();
+            Play.Do("wait 1");
+            PlaygroundHandler.Instance.Login();
+            Play.Do("wait 1");
+            Assert.True(PlaygroundHandler.Instance.LoggedIn);
+            return PlaygroundHandler.Instance.GetSessionInfo();
+        }
+
+        [Fact]
+        public void BootReachesAReadyStoreAndTrackers()
+        {
+            Sandbox.Run(() =>
+            {
+                Program.Boot();
+                Assert.True(MSDK.StandIn.Initialized);
+                Assert.Null(Store.Instance);
+                Play.Do("frames 1");
+                Assert.Contains(MSDK.StandIn.Events, e => e.Name == "01_START_SESSION");
+                Play.Do("frames 1");
+                Assert.True(Store.Instance.isStoreReady);
+                Assert.NotEmpty(Store.Instance.DiamondPacks);
+                Play.Do("pause");
+                Assert.Contains(MSDK.StandIn.Events, e => e.Name == "SESSION_COMPLETED");
+            });
+        }
+
+        [Fact]
+        public void SignInShowsTheProfileAndLogoutClearsIt()
+        {
+            Sandbox.Run(() =>
+            {
+                TutorialData.Instance.CurrentStep = ETutorialStep.EndOfTutorial;
+                TutorialData.Save(TutorialData.Instance);
+                SignIn.ProfileName = "Vega";
+                Play.ToMap();
+                Play.Do("tap 188 1440", "wait 3", "click CommunicationHubIcon", "wait 2");
+                Assert.NotEqual("Vega", GameObject.Find("PlayerName").GetComponent<Text>().text);
+                Play.Do("click SignInButton", "wait 1");
+                Assert.True(PlaygroundHandler.Instance.LoggedIn);
+                Assert.Equal("Vega", GameObject.Find("PlayerName").GetComponent<Text>().text);
+                Play.Do("click LogoutButton", "wait 1");
+                Assert.False(SignIn.IsSignedIn);
+                Assert.Null(GameObject.Find("LogoutButton"));
+                var name = GameObject.Find("PlayerName").GetComponent<Text>().text;
+                Assert.NotEqual("Vega", name);
+                Assert.NotEmpty(name);
+            });
+        }
+
+        [Fact]
+        public void HasHDGameReportsWhetherTheProfileOwnsTheCompanion()
+        {
+            Sandbox.Run(() =>
+            {
+                var games = new GetGamesService(SignedIn());
+                games.OnServiceComplete += owns => Results.Add(owns.ToString());
+                games.HasHDGame();
+                Gateway.OwnedApplications[SignIn.ProfileId] = new List<string> { MSDKConfig.ANNO6_APP_ID };
+                games.HasHDGame();
+                Assert.Equal(new[] { "False", "True" }, Results);
+            });
+        }
+
+        [Fact]
+        public void SendResourcesCreatesTheEntityThenAddsToIt()
+        {
+            Sandbox.Run(() =>
+            {
+                var transfer = new ResourceTransferService(SignedIn());
+                transfer.OnServiceComplete += () => Results.Add("done");
+                transfer.SendResources(1, 2, 3, 4);
+                transfer.SendResources(10, 20, 30, 40);
+                var entity = Assert.Single(Gateway.Entities.Values);
+                Assert.Equal(SignIn.ProfileId, entity["profileId"].ToString());
+                Assert.Equal(2, (int)entity["revision"]);
+                var resources = entity["obj"]["resources"];
+                Assert.Equal(new[] { 11, 22, 33, 44 }, new[] { "2001399", "6000480", "6000482", "6000484" }.Select(k => (int)resources[k]));
+                Assert.Equal(2, Results.Count);
+            });
+        }
+
+        [Fact]
+        public void LogoutServiceEndsTheSessionAndNotificationIsSent()
+        {
+            Sandbox.Run(() =>
+            {
+                var session = SignedIn();
+                new NotificationService(session).SendCompanionLinked();
+                var sent = Assert.Single(Gateway.Notifications);
+                Assert.Equal("COMPANION_LINKED", sent.Type);
+                Assert.Equal(SignIn.ProfileId, sent.ProfileId);
+                Assert.True(Gateway.HasSession(session.GetSessionId()));
+                new LogoutService(session).Logout();
+                Assert.False(Gateway.HasSession(session.GetSessionId()));
+                Assert.False(PlaygroundHandler.Instance.IsSessionValid());
+            });
+        }
+
+        [Fact]
+        public void UnreachableGatewayIsLoggedAndThrowsNothing()
+        {
+            Sandbox.Run(() =>
+            {
+                var session = SignedIn();
+                Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error) Results.Add(text); };
+                Gateway.Stop();
+                new GetGamesService(session).HasHDGame();
+                new ResourceTransferService(session).SendResources(1, 1, 1, 1);
+                new LogoutService(session).Logout();
+                new NotificationService(session).SendResourcesUpdated();
+                Assert.Equal(4, Results.Count(r => r.StartsWith("Critical error")));
+                Assert.Empty(Gateway.Requests);
+            });
+        }
+    }
+}
