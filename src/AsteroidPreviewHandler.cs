@@ -108,7 +108,7 @@ public class AsteroidPreviewHandler : MonoBehaviour
         AsteroidPreviewName.GetComponent<LocalizedText>().Identifier = AsteroidManager.Instance.transform.GetChild(index).name;
         // Display number is one-based; index 0 shows "1".
         AsteroidPreviewNumber.GetComponent<Text>().text = (index + 1).ToString();
-        AsteroidPreviewEnergyCost.GetComponent<Text>().text = string.Format("{0}  {1}", LocalizationManager.GetLocalizedText("AsteroidPlay", ELanguage.Auto),  EnergyManager.GetCost(level.AsteroidType, index).ToString());
+        AsteroidPreviewEnergyCost.GetComponent<Text>().text = string.Format("{0}  {1}", LocalizationManager.GetLocalizedText("AsteroidPlay", ELanguage.Auto),  EnergyManager.GetCost(level.AsteroidType, index + 1).ToString());
 
         UpdateObjectiveUI(level);
         // Session texts are refreshed after the slots are set up so unused slots are already

@@ -939,8 +939,9 @@ public class BaseGrid : MonoBehaviour
     // Update seleceted blocks
     public void UpdateReleased(bool useMove = true, bool destroyChain = true)
     {
-		// Notify the tutorial manager that a new move was executed (if the tutorial is active).
-		bool tutorialAllowedToPlay = (DamageChain.inputChain.Count == 0) || TutorialManager.Instance.TryExecuteBoardMove(DamageChain.inputChain.Count, DamageChain.inputChain[0].BlockType, DamageChain.inputChain[0].GridCell);
+		// Notify the tutorial manager that a new move was executed (if the tutorial is active); a
+		// dragged power-up is a one-block chain and always plays.
+		bool tutorialAllowedToPlay = (DamageChain.inputChain.Count == 0) || DamageChain.inputChain[0].IsPowerup || TutorialManager.Instance.TryExecuteBoardMove(DamageChain.inputChain.Count, DamageChain.inputChain[0].BlockType, DamageChain.inputChain[0].GridCell);
         //cancel the damage preview
         damagePreview = 0.0f;
         {

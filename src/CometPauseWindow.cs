@@ -20,8 +20,9 @@ public class CometPauseWindow : Window
     {
         Asteroid = asteroid;
 
+        // The running score: LevelStorage.Score is only filled in when the comet ends.
         if (ScoreText != null)
-            ScoreText.text = BaseGrid.Instance.LevelStorage.Score.ToString();
+            ScoreText.text = ((int)asteroid.Score).ToString();
     }
     #endregion
 

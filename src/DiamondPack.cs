@@ -35,7 +35,7 @@ public class DiamondPack
                 MSDK.msdk_StorePromo _promo = _pItem.promos[j];
                 string format = "yyyy'-'MM'-'dd' 'HH':'mm':'ss";
                 DateTime startDate = DateTime.ParseExact(_promo.startDate, format, null);
-                DateTime endDate = DateTime.ParseExact(_promo.startDate, format, null);
+                DateTime endDate = DateTime.ParseExact(_promo.endDate, format, null);
                 if (startDate < DateTime.Now && DateTime.Now < endDate)
                 {
                     if (_promo.percentageBonus > 0)

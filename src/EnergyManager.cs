@@ -50,7 +50,7 @@ public class EnergyManager : MonoBehaviour
 		}
 		RestoreEnergyFromLastPlayed();
 		// Keys are the starting level of each cost step and must stay sorted. Any asteroid type
-		// missing here throws in GetCost.
+		// missing here (other than Test and Comet, which are free) throws in GetCost.
 		Costs = new Dictionary<EAsteroidType, SortedList<int, int>>
 		{
 			{EAsteroidType.Test, new SortedList<int, int>(){{0, 0}}},
@@ -104,7 +104,7 @@ public class EnergyManager : MonoBehaviour
 	/// </summary>
 	public static int GetCost(EAsteroidType asteroidType, int level)
 	{
-		if (asteroidType == EAsteroidType.Test)
+		if (asteroidType == EAsteroidType.Test || asteroidType == EAsteroidType.Comet)
 		{
 			return 0;
 		}
@@ -193,6 +193,8 @@ public class EnergyManager : MonoBehaviour
 			// Capped at the max, but not floored at zero. A clock set backwards can lower the
 			// energy.
 			value = Mathf.Min(MaxValue, value + ((float)diff / energyRefillInMinutes) * MaxValue);
+			// Credited once: a later restore (e.g. the launch's OnApplicationPause(false)) counts from now.
+			SaveData();
 			if (dg != null)
 			{
 				dg();

@@ -180,7 +180,7 @@ public class GameManager : MonoBehaviour {
             if(Camera.main.GetComponent<CameraHandler>().CameraMode == ECameraMode.Galaxy) {
                 this.GoToGalaxyMap();
             } else if(CameraHandler.Focus.GameState != EGameState.Leaving && CameraHandler.Focus.GameState != EGameState.Landing) {
-                if(LevelManager.LastLoadedAsteroidType == EAsteroidType.Fire) {
+                if(LevelManager.LastLoadedAsteroidType == EAsteroidType.Comet) {
                     CometPauseWindow comet = WindowManager.Instance.ShowWindow<CometPauseWindow>();
                     comet.InitValues(CameraHandler.Focus);
                 }else{

@@ -107,11 +107,11 @@ public class ResearchDetailWindow : Window
     public void UnlockUpgrade()
     {
         var type = researchTypes[currentPage];
-        // The upgrade fetched after a successful unlock gives the level that is tracked.
+        // The level tracked is the one shown after a successful unlock (active level plus one).
         if (researchUI.TryUnlockUpgrade(researchTypes[currentPage]))
         {
-            var upgrade = ResearchConfigManager.Instance.GetUpgrade(type);
-            TrackingDNA.Instance.UpgradeResearch(type.ToString(), upgrade.Level, 0);
+            var upgrade = ResearchConfigManager.Instance.GetActiveConfig(type);
+            TrackingDNA.Instance.UpgradeResearch(type.ToString(), upgrade.Level + 1, 0);
         }
     }
 

@@ -22,8 +22,7 @@ public class ResearchUI : BasePanel
 
     public void Update()
     {
-        // Pressing Escape closes the active window and shows this panel again, even when no detail
-        // window is open.
+        // Pressing Escape closes the active window, if any, and shows this panel again.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             HideResearchDetailWindow();
@@ -102,6 +101,12 @@ public class ResearchUI : BasePanel
         {
             ResearchConfig purchased = ResearchConfigManager.Instance.GetUpgrade(this.researchToUpgrade);
         }
+        // A cancel with no detail window below (opened from the cost row) shows this panel again.
+        else if (!success && FindObjectOfType<ResearchDetailWindow>() == null)
+        {
+            gameObject.SetActive(true);
+            this.SpaceStation.InputActive = true;
+        }
     }
 
     public void ShowResearchDetailWindow(int index)
@@ -115,7 +120,8 @@ public class ResearchUI : BasePanel
 
     public void HideResearchDetailWindow()
     {
-        WindowManager.Instance.HideActiveWindow();
+        if (WindowManager.Instance.HasActiveWindow)
+            WindowManager.Instance.HideActiveWindow();
         gameObject.SetActive(true);
 
         this.SpaceStation.InputActive = true;

@@ -148,9 +148,12 @@ public class UnlockManager
         return ResearchValues[ResearchKeys.IndexOf(researchType)];
     }
 
+    /// <summary>
+    /// A type that is no item, such as what a rare resource leaves (Empty), counts as locked.
+    /// </summary>
     public bool IsItemUnlocked(EBlockType blockType)
     {
-        return ItemValues[ItemKeys.IndexOf(blockType)];
+        return ItemKeys.Contains(blockType) && ItemValues[ItemKeys.IndexOf(blockType)];
     }
 
     public bool IsPowerupUnlocked(EBlockType powerupType)

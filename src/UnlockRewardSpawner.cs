@@ -20,6 +20,10 @@ public class UnlockRewardSpawner
                 ShowRewardGalaxy(reward);
                 TutorialManager.Instance.TryExecuteGameAction(EGameAction.GalaxyUnlock);
                 break;
+            case EUnlockRewardType.Credits:
+                ShowRewardDiamonds(reward);
+                break;
+            case EUnlockRewardType.HardCurrency:
             case EUnlockRewardType.Diamonds:
                 ShowRewardDiamonds(reward);
                 TutorialManager.Instance.TryExecuteGameAction(EGameAction.DiamondsUnlock);
@@ -210,13 +214,19 @@ public class UnlockRewardSpawner
         ResourceManager.Instance.IncreaseResources(EBlockType.Petrochemicals, reward.Amount);
     }
 
+    /// <summary>
+    /// Also shows a Credits reward, which pays credits instead of diamonds.
+    /// </summary>
     static void ShowRewardDiamonds(UnlockReward reward)
     {
         RewardDiamondWindow window = WindowManager.Instance.ShowWindow<RewardDiamondWindow>();
         window.Initialize();
         window.SetAmount(reward.Amount);
 
-        ResourceManager.Instance.IncreaseHardCurrency(reward.Amount);
+        if (reward.UnlockRewardType == EUnlockRewardType.Credits)
+            ResourceManager.Instance.IncreaseCredits(reward.Amount);
+        else
+            ResourceManager.Instance.IncreaseHardCurrency(reward.Amount);
     }
 
     /// <summary>

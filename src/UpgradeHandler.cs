@@ -115,6 +115,7 @@ public class UpgradeHandler : MonoBehaviour {
 		if(BaseGrid.Instance.DamageChain.InputLength() > 0 && BaseGrid.Instance.GetGridCellFromPoint(this.PowerupIcons[index].position, out gridPoint)) {
 			if(PlayerStats.Instance.Powerups[index] > 0) {
 				PlayerStats.Instance.ChangePowerupCount(index, -1);
+				PlayerStats.SaveData();
 				this.Powerups[index].UpdateUI(PlayerStats.Instance.Powerups[index], 3, PowerupCosts[index]);
 				ActivateItem(index, gridPoint);
 			} else if(ResourceManager.Instance.HasSufficientHardCurrency(this.PowerupCosts[index])) {

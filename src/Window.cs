@@ -66,8 +66,8 @@ public class Window : MonoBehaviour
 	}
 
 	/// <summary>
-	/// callOnComplete is false when a covered window is restored, so OnShowComplete fires only on a
-	/// real Show.
+	/// callOnComplete is false when a covered window is restored after its show had finished, so
+	/// OnShowComplete fires once per Show.
 	/// </summary>
 	void AnimateShow(bool callOnComplete)
 	{
@@ -140,11 +140,12 @@ public class Window : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Restores a window that another one covered, without the show callbacks.
+	/// Restores a window that another one covered; the show callbacks run only if it was covered
+	/// before its show had finished.
 	/// </summary>
 	public void Maximize()
 	{
-		AnimateShow(false);
+		AnimateShow(IsShowing);
 
 		group.blocksRaycasts = true;
 		group.interactable = true;

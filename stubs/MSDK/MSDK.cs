@@ -26,7 +26,7 @@ public static class MSDK
 	}
 
 	public struct msdk_StoreItem { public uint itemId; public uint amount; }
-	public struct msdk_StorePromo { public string startDate; public float percentageBonus; public string description; }
+	public struct msdk_StorePromo { public string startDate, endDate; public float percentageBonus; public string description; }
 	public struct msdk_IAPProduct
 	{
 		public float m_price;
@@ -84,11 +84,16 @@ public static class MSDK
 		/// <summary>The next purchase answers paid if it is of itemId; after that one purchase, purchases are unpaid again.</summary>
 		public static void SetNextPurchasePaid(uint itemId) { nextPaid = itemId; }
 
+		internal static uint? unacknowledged;
+
+		/// <summary>At the next store init the pack itemId is reported purchased but not acknowledged; later inits report it not purchased.</summary>
+		public static void SetPurchasedNotAcknowledged(uint itemId) { unacknowledged = itemId; }
+
 		/// <summary>Forgets all state (for tests sharing one process).</summary>
 		public static void Reset()
 		{
 			Events.Clear(); Notifications.Clear(); Scheduled.Clear(); Credited.Clear(); Consumed.Clear(); Purchases.Clear();
-			DnaTarget = null; Initialized = false; nextPaid = null;
+			DnaTarget = null; Initialized = false; nextPaid = unacknowledged = null;
 			authCallback = null; pushCallback = null; storeInit = null; catalogue = null; restore = null;
 			purchases.Clear(); pendingParams.Clear();
 		}
@@ -168,6 +173,7 @@ public static class MSDK
 	{
 		storeInit = new Request();
 		catalogue = LoadCatalogue();
+		StandIn.unacknowledged = null;
 		storeInit.outcome = catalogue != null ? msdk_Status.MSDK_SUCCESS : msdk_Status.MSDK_FAILED;
 	}
 
@@ -194,7 +200,7 @@ public static class MSDK
 					List<msdk_StorePromo> promos = new List<msdk_StorePromo>();
 					if (p.TryGetProperty("promos", out JsonElement ps))
 						foreach (JsonElement pr in ps.EnumerateArray())
-							promos.Add(new msdk_StorePromo { startDate = pr.GetProperty("startDate").GetString(),
+							promos.Add(new msdk_StorePromo { startDate = pr.GetProperty("startDate").GetString(), endDate = pr.GetProperty("endDate").GetString(),
 								percentageBonus = pr.GetProperty("percentageBonus").GetSingle(), description = pr.GetProperty("description").GetString() });
 					items.Add(new msdk_PrimaryStoreItem
 					{
@@ -207,6 +213,7 @@ public static class MSDK
 							m_localCurrency = p.GetProperty("currency").GetString(),
 							m_productIdentifier = p.GetProperty("productId").GetString(),
 							m_ubiTransactionId = "",
+							m_productStatus = p.GetProperty("itemId").GetUInt32() == StandIn.unacknowledged ? msdk_ProductStatus.PRODUCT_PURCHASED_AND_NOT_ACKNOWLEDGED : msdk_ProductStatus.PRODUCT_NOT_PURCHASED,
 						},
 						gettings = new[] { new msdk_StoreItem { itemId = currency, amount = p.GetProperty("amount").GetUInt32() } },
 						promos = promos.ToArray(),

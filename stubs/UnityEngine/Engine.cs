@@ -287,7 +287,7 @@ namespace UnityEngine
         static readonly List<string> sceneOrder = new List<string>();
         static string pendingScene;
         static readonly List<AsyncOperation> asyncOps = new List<AsyncOperation>();
-        static bool inFrame;
+        static bool inFrame, launched;
         internal static string loadedLevelName = "";
         internal static int loadedLevel = -1;
 
@@ -370,6 +370,8 @@ namespace UnityEngine
                 Time.BeginFrame();
                 Input.BeginFrame();
                 RunStarts();
+                // As the player does once at launch, after the first scene's Awakes and Starts.
+                if (!launched) { launched = true; SendToAll("OnApplicationPause", false); SendToAll("OnApplicationFocus", true); }
                 PointerEvents.Dispatch();
                 var order = Ordered();
                 foreach (var b in order) if (b.started && Live(b)) Call(b, "FixedUpdate");
