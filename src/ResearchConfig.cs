@@ -21,8 +21,7 @@ public class ResearchConfig : UpgradeConfig
     }
 
     /// <summary>
-    /// The private setter leaves Type unwritable for XmlSerializer, so every deserialized entry
-    /// keeps the default Energy from the parameterless constructor.
+    /// Public so that XmlSerializer can write it when the config is loaded.
     /// </summary>
     public EResearchType Type { get; set; }
     public int Value1 { get; set; }
