@@ -48,7 +48,7 @@ namespace Game.Tests
             Sandbox.Run(() =>
             {
                 ToRock("rock-002");
-                Assert.Equal(new[] { 1, 2, 3, 4, 5 }, BaseGrid.Levels.Keys);
+                Assert.Equal(Enumerable.Range(1, 16), BaseGrid.Levels.Keys);
                 var shown = Play.Do("show");
                 for (int n = 1; n <= 5; n++) Assert.Contains("[3d] RockLevel00" + n + " collider", shown);
 

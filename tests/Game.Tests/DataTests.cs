@@ -14,7 +14,7 @@ namespace Game.Tests
                 Engine.Execute("frames 2");
                 // Galaxy, its level count, and level 1's name, health and moves.
                 foreach (var (type, count, name, health, moves) in new[] {
-                    (EAsteroidType.Comet, 1, "CometLevel001", 10000, 0), (EAsteroidType.Rock, 5, "RockLevel001", 20, 15),
+                    (EAsteroidType.Comet, 1, "CometLevel001", 10000, 0), (EAsteroidType.Rock, 16, "RockLevel001", 20, 15),
                     (EAsteroidType.Gas, 4, "GasLevel001", 60, 20), (EAsteroidType.Ice, 4, "IceLevel001", 80, 22),
                     (EAsteroidType.Fire, 4, "FireLevel001", 80, 24) })
                 {
