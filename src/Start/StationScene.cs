@@ -41,18 +41,18 @@ public static class StationScene
         TopBar(c);
 
         var navigator = c.gameObject.AddComponent<PanelNavigator>();
-        var lab = Panel<LaboratoryUI>(c, "LaboratoryPanel", "Laboratories");
-        var research = Panel<ResearchUI>(c, "ResearchPanel", "Research center");
-        var hub = Panel<BasePanel>(c, "CommunicationHubPanel", "Communication hub");
+        var lab = Panel<LaboratoryUI>(c, "LaboratoryPanel", "StationLaboratories");
+        var research = Panel<ResearchUI>(c, "ResearchPanel", "StationResearchCenter");
+        var hub = Panel<BasePanel>(c, "CommunicationHubPanel", "StationCommunicationHub");
         Cap(Btn("ConnectButton", hub.transform, W / 2, 400, 500, 120, navigator.ShowConnectUI), "Connect");
         var profile = UI("Profile", hub.transform, W / 2, 600, 1000, 120).gameObject.AddComponent<ProfileUI>();
         profile.AvatarImage = Img("AvatarImage", profile.transform, 110, 600, 100, 100);
         profile.PlayerName = Txt("PlayerName", profile.transform, 420, 600, 480, 90);
         profile.LogoutButton = Cap(Btn("LogoutButton", profile.transform, 860, 600, 260, 100, () => PlaygroundHandler.Instance.Logout()), "Log out");
         Cap(Btn("SignInButton", hub.transform, W / 2, 250, 500, 120, () => Object.FindObjectOfType<PlaygroundInitializer>().LaunchAuthentication()), "Sign in");
-        var hall = Panel<HallOfFameUI>(c, "HallOfFamePanel", "Hall of fame");
-        var control = Panel<ControlUI>(c, "ControlCenterPanel", "Control center");
-        var connection = Panel<ConnectionUI>(c, "ConnectionPanel", "Connection");
+        var hall = Panel<HallOfFameUI>(c, "HallOfFamePanel", "StationHallOfFame");
+        var control = Panel<ControlUI>(c, "ControlCenterPanel", "StationControlCenter");
+        var connection = Panel<ConnectionUI>(c, "ConnectionPanel", "StationConnection");
         connection.StatusText = Txt("ConnectionStatus", connection.transform, W / 2, 500, 900, 90);
         var fill = Img("TransferBar", connection.transform, W / 2, 350, 800, 50);
         connection.Bar = fill.gameObject.AddComponent<TransferProgressBar>();
@@ -94,12 +94,12 @@ public static class StationScene
         k.Activate();
     }
 
-    static T Panel<T>(Transform c, string name, string title) where T : BasePanel
+    static T Panel<T>(Transform c, string name, string titleId) where T : BasePanel
     {
         var rt = UI(name, c, W / 2, 390, W, 780);
         rt.pivot = new Vector2(0.5f, 0f);
         rt.position = new Vector3(W / 2, 0, 0);
-        Txt(name + "Title", rt, W / 2, 740, 900, 60, title);
+        Loc(name + "Title", rt, W / 2, 740, 900, 60, titleId);
         return rt.gameObject.AddComponent<T>();
     }
 

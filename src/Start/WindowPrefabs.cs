@@ -270,32 +270,33 @@ public static class WindowPrefabs
     {
         var w = k.Window<OptionsWindow>("OptionsWindow");
         var t = w.transform;
-        Txt("OptionsTitle", t, X, Top, 800, 100, "Options");
-        Txt("OptionsMusicLabel", t, 400, 1380, 400, 80, "Music");
+        Loc("OptionsTitle", t, X, Top, 800, 100, "OptionsHeadline");
+        Loc("OptionsMusicLabel", t, 400, 1380, 400, 80, "OptionsMusic");
         w.MusicToggle = Tgl("MusicToggle", t, 750, 1380);
-        Txt("OptionsSoundLabel", t, 400, 1270, 400, 80, "Sound");
+        Loc("OptionsSoundLabel", t, 400, 1270, 400, 80, "OptionsSound");
         w.SoundToggle = Tgl("SoundToggle", t, 750, 1270);
         var buttons = new (string, string, UnityEngine.Events.UnityAction)[] {
-            ("OptionsNotificationButton", "Notifications", w.OnNotificationButtonPressed), ("OptionsLanguageButton", "Language", w.OnLanguageButtonPressed),
-            ("OptionsSupportButton", "Support", w.OnSupportButtonPressed), ("OptionsFaqButton", "FAQ", w.OnFaqButtonPressed),
-            ("OptionsCreditsButton", "Credits", w.OnCreditsButtonPressed), ("OptionsPrivacyButton", "Privacy policy", w.OnPrivacyPolicyButtonPressed) };
+            ("OptionsNotificationButton", "OptionsNotifications", w.OnNotificationButtonPressed), ("OptionsLanguageButton", "OptionsLanguage", w.OnLanguageButtonPressed),
+            ("OptionsSupportButton", "OptionsSupport", w.OnSupportButtonPressed), ("OptionsFaqButton", "OptionsFAQ", w.OnFaqButtonPressed),
+            ("OptionsCreditsButton", "OptionsCredits", w.OnCreditsButtonPressed), ("OptionsPrivacyButton", "OptionsPrivacy", w.OnPrivacyPolicyButtonPressed) };
         for (int i = 0; i < buttons.Length; i++)
-            Cap(Btn(buttons[i].Item1, t, X, 1130 - i * 120, 600, 100, buttons[i].Item3), buttons[i].Item2);
+            Cap(Btn(buttons[i].Item1, t, X, 1130 - i * 120, 600, 100, buttons[i].Item3), buttons[i].Item2, true);
         Close(w, "OptionsCloseButton", w.OnCloseButtonPressed);
 
         var n = k.Window<NotificationOptionWindow>("NotificationOptionWindow");
-        Txt("NotificationTitle", n.transform, X, Top, 800, 100, "Notifications");
+        Loc("NotificationTitle", n.transform, X, Top, 800, 100, "OptionsNotifications");
         var toggles = new Toggle[3];
         string[] names = { "Inactivity", "Energy", "Comet" };
         for (int i = 0; i < 3; i++)
         {
-            Txt(names[i] + "NotificationLabel", n.transform, 400, 1350 - i * 130, 400, 90, names[i]);
+            Loc(names[i] + "NotificationLabel", n.transform, 400, 1350 - i * 130, 400, 90, "Notification" + names[i]);
             toggles[i] = Tgl(names[i] + "NotificationToggle", n.transform, 750, 1350 - i * 130);
         }
         n.inactivityToggle = toggles[0]; n.energyToggle = toggles[1]; n.cometToggle = toggles[2];
         Close(n, "NotificationCloseButton", n.OnCloseButtonPressed);
 
         var l = k.Window<LanguageWindow>("LanguageWindow");
+        Loc("LanguageTitle", l.transform, X, Top, 800, 100, "OptionsLanguage");
         var langs = new[] { ELanguage.English, ELanguage.German, ELanguage.French, ELanguage.Polish, ELanguage.Russian, ELanguage.Spanish };
         for (int i = 0; i < langs.Length; i++)
         {
@@ -307,13 +308,13 @@ public static class WindowPrefabs
         Close(l, "LanguageCloseButton", l.OnCloseButtonPressed);
 
         var s = k.Window<SupportWindow>("SupportWindow", 900, 800);
-        Txt("SupportTitle", s.transform, X, 1250, 800, 100, "Support");
-        Cap(Btn("SupportFaqButton", s.transform, X, 1000, 600, 110, s.OnFaqButtonPressed), "FAQ");
-        Cap(Btn("SupportReportButton", s.transform, X, 840, 600, 110, s.OnReportButtonPressed), "Report a problem");
+        Loc("SupportTitle", s.transform, X, 1250, 800, 100, "OptionsSupport");
+        Cap(Btn("SupportFaqButton", s.transform, X, 1000, 600, 110, s.OnFaqButtonPressed), "OptionsFAQ", true);
+        Cap(Btn("SupportReportButton", s.transform, X, 840, 600, 110, s.OnReportButtonPressed), "OptionsSupportReport", true);
         Cap(Btn("SupportCloseButton", s.transform, Right, 1310, 90, 90, s.OnCloseButtonPressed), "X");
 
         var f = k.Window<FaqWindow>("FaqWindow");
-        Txt("FaqTitle", f.transform, X, Top, 800, 100, "FAQ");
+        Loc("FaqTitle", f.transform, X, Top, 800, 100, "OptionsFAQ");
         f.Container = UI("FaqContainer", f.transform, X, 1400, 860, 0);
         f.Container.pivot = new Vector2(0.5f, 1f);
         var entry = UI("FaqEntry", k.Prefabs, X, 1400, 860, 80);
