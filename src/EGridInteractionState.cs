@@ -23,5 +23,8 @@ public enum EGridInteractionState
     /// </summary>
     Destroy,
 
+    /// <summary>
+    /// Another name for Idle.
+    /// </summary>
     None = Idle
 }

@@ -29,5 +29,8 @@ public enum EInputState
     /// </summary>
     Dragging, 
 
+    /// <summary>
+    /// Another name for None.
+    /// </summary>
     NoneState = None,
 }

@@ -15,8 +15,6 @@ public class TransferProgressBar : MonoBehaviour
 
     public void SetProgress(float progress)
     {
-        if (Fill == null)
-            Fill = GetComponent<Image>();
         Fill.fillAmount = Mathf.Clamp01(progress);
     }
 }
