@@ -8,16 +8,23 @@ using static SceneKit;
 /// board. Asteroid n sits at 100 units from the origin, turned -30n degrees about y; the camera
 /// starts at (0, 40, 230) facing asteroid 1, and CameraHandler orbits that pose. In the belt view
 /// the preview and Start_button show in the lower half; once a level starts, the board slides up
-/// into the lower 1020 px (grid 485 px square centred at (540, 560), power-ups at y 150).
+/// into the lower 1640 px (power-ups at y 150, grid centred at (540, GridY), summary and HP above it).
+/// The canvas scales by 2 (CanvasScaler, 540 x 960 reference); the start lays the UI out in pixels
+/// at scale 1, except the grid and its borders, which the game sizes in canvas units: drawn at 2x.
 /// </summary>
 public static class GalaxyScene
 {
+    const float GridY = 890f;
+
     public static void Build(EAsteroidType type)
     {
         bool comet = type == EAsteroidType.Comet;
         var k = new SceneKit();
         k.Common(true);
         WindowPrefabs.Galaxy(k);
+        var scaler = k.Canvas.gameObject.AddComponent<CanvasScaler>();
+        scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+        scaler.referenceResolution = new Vector2(540, 960);
 
         var start = new Vector3(0, 40, 230);
         k.Camera.transform.position = start;
@@ -61,8 +68,8 @@ public static class GalaxyScene
         var hazards = level.AddComponent<HazardManager>();
         var effects = level.AddComponent<EffectManager>();
         Templates(k, hazards, effects);
-        effects.ContainerBottom = UI("EffectsBottom", c.Find("BoardAnchor/GridBasePanel"), W / 2, 560, 0, 0);
-        effects.ContainerTop = UI("EffectsTop", c.Find("BoardAnchor/GridBasePanel"), W / 2, 560, 0, 0);
+        effects.ContainerBottom = UI("EffectsBottom", c.Find("BoardAnchor/GridBasePanel"), W / 2, GridY, 0, 0);
+        effects.ContainerTop = UI("EffectsTop", c.Find("BoardAnchor/GridBasePanel"), W / 2, GridY, 0, 0);
         level.AddComponent<SpriteSheetFactory>();
         var feedback = Art(level.AddComponent<RewardFeedbackUI>());
         feedback.Container = c.Find("BoardAnchor/GridBasePanel/RewardContainer");
@@ -139,16 +146,17 @@ public static class GalaxyScene
     /// <summary>The board panel that slides in with the zoom; returns the three power-up bases.</summary>
     static GameObject[] Board(SceneKit k, Transform c)
     {
-        var panel = UI("GridBasePanel", UI("BoardAnchor", c, W / 2, 0, 0, 0), W / 2, 0, W, 1020);
+        var panel = UI("GridBasePanel", UI("BoardAnchor", c, W / 2, 0, 0, 0), W / 2, 0, W, 1640);
         Pivot(panel, 0.5f, 0f, W / 2, 0);
-        var grid = Img("GridPanel", panel, W / 2, 560, 485, 485);
+        var grid = Img("GridPanel", panel, W / 2, GridY, 485, 485);
+        grid.transform.localScale = new Vector3(2, 2, 1);
         Group(grid.transform, false);
         foreach (var n in new[] { "Cells", "AffectedCells", "LineBlockers", "ItemIndicators" })
-            UI(n, grid.transform, W / 2, 560, 0, 0);
+            UI(n, grid.transform, W / 2, GridY, 0, 0);
         const float cell = 485f / 7;
-        foreach (var (n, x, y, w, h) in new[] { ("LeftBorder", W / 2 - 242.5f - cell / 2, 560f, cell, 485f),
-                                                 ("RightBorder", W / 2 + 242.5f + cell / 2, 560f, cell, 485f),
-                                                 ("BottomBorder", W / 2, 560f - 242.5f - cell / 2, 485f, cell) })
+        foreach (var (n, x, y, w, h) in new[] { ("LeftBorder", W / 2 - 485f - cell, GridY, cell, 485f),
+                                                 ("RightBorder", W / 2 + 485f + cell, GridY, cell, 485f),
+                                                 ("BottomBorder", W / 2, GridY - 485f - cell, 485f, cell) })
         {
             var border = UI(n, panel, x, y, w, h);
             border.gameObject.AddComponent<GridLayoutGroup>();
@@ -157,12 +165,13 @@ public static class GalaxyScene
                 float o = (i - 3) * cell;
                 Img(n + "_" + (i + 1), border, w > h ? x + o : x, w > h ? y : y - o, cell, cell);
             }
+            border.localScale = new Vector3(2, 2, 1);
         }
-        UI("RewardContainer", panel, W / 2, 560, 0, 0);
-        Group(Txt("StartSequence", panel, W / 2, 560, 400, 200).transform, false).alpha = 0f;
-        var finger = UI("FingerIndicator", panel, W / 2, 560, 120, 120);
+        UI("RewardContainer", panel, W / 2, GridY, 0, 0);
+        Group(Txt("StartSequence", panel, W / 2, GridY, 400, 200).transform, false).alpha = 0f;
+        var finger = UI("FingerIndicator", panel, W / 2, GridY, 120, 120);
         Group(finger, false).alpha = 0f;
-        Txt("FingerIndicatorText", finger, W / 2, 620, 160, 50);
+        Txt("FingerIndicatorText", finger, W / 2, GridY + 60, 160, 50);
 
         var bases = new GameObject[3];
         string[] icons = { "PowerupRecolor", "PowerupCross", "PowerupHazard" };
@@ -195,12 +204,14 @@ public static class GalaxyScene
         }
         Txt("HighScoreText", summary, 720, 900, 200, 100);
         Loc("AsteroidTimer", summary, 920, 900, 300, 160, "AsteroidMoves");
+        summary.position += new Vector3(0, 570, 0); // above the grid and its 2x scale: y 1470
 
         var hp = UI("HPBasePanel", panel, W / 2, 990, 1000, 50);
         Group(hp, false);
         foreach (var n in new[] { "HPDamagePanel", "HPPanel" })
             Pivot(Img(n, hp, W / 2, 990, 800, 36).rectTransform, 0f, 0.5f, 140, 990);
         Txt("HPText", hp, W / 2, 990, 400, 50);
+        hp.position += new Vector3(0, 605, 0); // y 1595
         return bases;
     }
 

@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Does for one scene what its scene file did. Roots stay inactive until Activate, so every field
 /// is set before an Awake runs; Start and Update then follow the order the components were added.
-/// UI positions are screen pixels of the pivot (the canvas is Screen Space Overlay at scale 1).
+/// UI positions are screen pixels of the pivot (the canvas is Screen Space Overlay, laid out at scale 1).
 /// Prefabs are active children of an inactive holder, so their clones come out active.
 /// </summary>
 public class SceneKit

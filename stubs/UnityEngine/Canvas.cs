@@ -1,4 +1,4 @@
-// Stand-in for Unity's Canvas, CanvasGroup and CanvasRenderer: Screen Space Overlay canvases at scale 1 covering the screen.
+// Stand-in for Unity's Canvas, CanvasGroup and CanvasRenderer: Screen Space Overlay canvases covering the screen (scaleFactor from a CanvasScaler, else as set).
 namespace UnityEngine
 {
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -6,7 +6,19 @@ namespace UnityEngine
 	public class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
-		public float scaleFactor { get; set; } = 1f;
+		float m_ScaleFactor = 1f;
+		/// With a CanvasScaler in ScaleWithScreenSize mode on the same object, Unity's
+		/// MatchWidthOrHeight scale 2^lerp(log2(width ratio), log2(height ratio), match); else the set value.
+		public float scaleFactor
+		{
+			get
+			{
+				var s = GetComponent<UI.CanvasScaler>();
+				if (s == null || s.uiScaleMode != UI.CanvasScaler.ScaleMode.ScaleWithScreenSize) return m_ScaleFactor;
+				return Mathf.Pow(2f, Mathf.Lerp(Mathf.Log(Screen.width / s.referenceResolution.x, 2f), Mathf.Log(Screen.height / s.referenceResolution.y, 2f), s.matchWidthOrHeight));
+			}
+			set { m_ScaleFactor = value; }
+		}
 		public float referencePixelsPerUnit { get; set; } = 100f;
 		public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
 		public int sortingOrder { get; set; }

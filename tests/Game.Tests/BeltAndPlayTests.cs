@@ -29,16 +29,11 @@ namespace Game.Tests
 
         static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
-        /// <summary>Cell (x, y)'s screen point: GridPanel's top-left is (0, 0), y down.</summary>
-        static Vector2 At(int x, int y)
-        {
-            var panel = GameObject.Find("GridPanel").GetComponent<RectTransform>();
-            var r = panel.rect;
-            return new Vector2(panel.position.x + r.xMin + (x + 0.5f) * r.width / 7, panel.position.y + r.yMax - (y + 0.5f) * r.height / 7);
-        }
+        /// <summary>Cell (x, y)'s screen point: (0, 0) is the top-left cell, y down.</summary>
+        static Vector2 At(int x, int y) => BaseGrid.Instance.Cells[x, y].position;
 
         static void Drag(params int[] xy) =>
-            Play.Do("drag" + string.Concat(Enumerable.Range(0, xy.Length / 2).Select(i => " " + At(xy[2 * i], xy[2 * i + 1]).x + " " + At(xy[2 * i], xy[2 * i + 1]).y)), "wait 3");
+            Play.Do("drag" + string.Concat(Enumerable.Range(0, xy.Length / 2).Select(i => Play.Cell(xy[2 * i], xy[2 * i + 1]))), "wait 3");
 
         static string Row(int y) => string.Join(" ", Enumerable.Range(0, 7).Select(x => BaseGrid.Instance.Cells[x, y].GetComponent<Image>().sprite.name));
 
@@ -105,6 +100,12 @@ namespace Game.Tests
                 Assert.Equal("Gold Gold Water Gold Minerals Water Water", Row(2));
                 Assert.Equal("Gold Water Gold Gold Minerals Gold Gold", Row(1));
                 Assert.All(Row(0).Split(' '), s => Assert.Contains(s, new[] { "Water", "Gold", "Minerals" }));
+
+                // A diagonal of three Water, a few px off the line by the corner of (0,4), Water too, as a finger goes: (0,4) does not join.
+                var w = Vector2.Lerp((At(0, 3) + At(1, 4)) / 2, At(0, 4), 0.1f);
+                Play.Do("drag" + Play.Cell(0, 3) + " " + Mathf.RoundToInt(w.x) + " " + Mathf.RoundToInt(w.y) + Play.Cell(1, 4) + Play.Cell(2, 5), "wait 3");
+                Assert.Equal("14 / 20", Text("HPText"));
+                Assert.Equal("Water Gold Gold Minerals Minerals Gold Minerals", Row(4));
             });
         }
 
@@ -120,9 +121,10 @@ namespace Game.Tests
                         Assert.True(grid.GetGridCellFromPoint(At(x, y), out var cell));
                         Assert.Equal(new Point2(x, y), cell);
                     }
-                Assert.True(grid.ToGUICoords(At(0, 0) - new Vector2(30, -30), out var local) && local.x < 10 && local.y < 10);
+                float c = (At(1, 0).x - At(0, 0).x) / 69.3f;  // the offsets below are for 69.3-px cells
+                Assert.True(grid.ToGUICoords(At(0, 0) - new Vector2(30, -30) * c, out var local) && local.x < 10 && local.y < 10);
                 foreach (var (x, y, dx, dy) in new[] { (0, 3, -60, 0), (3, 0, 0, 60), (6, 3, 60, 0), (3, 6, 0, -60) })
-                    Assert.False(grid.ToGUICoords(At(x, y) + new Vector2(dx, dy), out local));
+                    Assert.False(grid.ToGUICoords(At(x, y) + new Vector2(dx, dy) * c, out local));
             });
         }
 

@@ -35,7 +35,6 @@ namespace Game.Tests
         static EBlockType T(int x, int y) =>
             x < 0 || y < 0 || x > 6 || y > 6 || BaseGrid.Instance.Data[x, y] == null ? EBlockType.Empty : BaseGrid.Instance.Data[x, y].BlockType;
         static string Board() => string.Join(" ", Enumerable.Range(0, 49).Select(i => T(i % 7, i / 7)));
-        static string At(int x, int y) { var p = BaseGrid.Instance.Cells[x, y].position; return $" {p.x:0} {p.y:0}"; }
 
         /// <summary>Drags across the first three equal resource blocks in a line.</summary>
         static void Chain()
@@ -46,7 +45,7 @@ namespace Game.Tests
                 int x = i / 4 % 7, y = i / 28, dx = d[i % 4 * 2], dy = d[i % 4 * 2 + 1];
                 var t = T(x, y);
                 if (t < EBlockType.Water || t > EBlockType.Minerals || T(x + dx, y + dy) != t || T(x + 2 * dx, y + 2 * dy) != t) continue;
-                Play.Do("drag" + At(x, y) + At(x + dx, y + dy) + At(x + 2 * dx, y + 2 * dy), "wait 3");
+                Play.Do("drag" + Play.Cell(x, y) + Play.Cell(x + dx, y + dy) + Play.Cell(x + 2 * dx, y + 2 * dy), "wait 3");
                 return;
             }
             throw new Exception("no chain on the board");

@@ -30,8 +30,6 @@ public class EndOfLevelTests
         return b == null || b.BlockType > EBlockType.Minerals ? EBlockType.Empty : b.BlockType;
     }
 
-    static string At(int x, int y) { var p = BaseGrid.Instance.Cells[x, y].position; return $"{p.x:0} {p.y:0} "; }
-
     /// <summary>Drags across the first three equal resource blocks (in a line or a corner) that make a move.</summary>
     static void Chain()
     {
@@ -40,7 +38,7 @@ public class EndOfLevelTests
         {
             int x = k / 112, y = k / 16 % 7, bx = x + d[k / 4 % 4], by = y + d[k / 4 % 4 + 1], cx = bx + d[k % 4], cy = by + d[k % 4 + 1], moves = BaseGrid.Instance.Moves;
             if (T(x, y) < EBlockType.Water || T(bx, by) != T(x, y) || T(cx, cy) != T(x, y) || (cx == x && cy == y)) continue;
-            Do("drag " + At(x, y) + At(bx, by) + At(cx, cy), "wait 3");
+            Do("drag" + Play.Cell(x, y) + Play.Cell(bx, by) + Play.Cell(cx, cy), "wait 3");
             if (BaseGrid.Instance.Moves != moves) return;
         }
         throw new Exception("no chain on the board");

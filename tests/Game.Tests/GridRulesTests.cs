@@ -26,11 +26,11 @@ public class GridRulesTests
         for (int i = 0; i < xy.Length; i += 2) G.SpawnBlock(new Point2(xy[i], xy[i + 1]), t, 1, null, true);
     }
 
-    /// <summary>A drag through the cells' screen points (cell size 485/7 px, (3,3) at 540,560).</summary>
+    /// <summary>A drag through the cells' screen points.</summary>
     static void Drag(params int[] xy)
     {
         var s = "drag";
-        for (int i = 0; i < xy.Length; i += 2) s += $" {540 + (xy[i] - 3) * 69.3f:0} {560 + (3 - xy[i + 1]) * 69.3f:0}";
+        for (int i = 0; i < xy.Length; i += 2) s += Play.Cell(xy[i], xy[i + 1]);
         Play.Do(s, "wait 2");
     }
 
@@ -132,7 +132,7 @@ public class GridRulesTests
             UnlockManager.Instance.TryUnlockPowerup(CrossItem);
             Open("Rock", 3); // Rubble: debris queued on turn 3 falls in on turn 4
             Turn(3);
-            Play.Do("drag 540 170 540 560", "wait 2"); // a cross power-up turn: no hazard turn
+            Play.Do("drag 540 170" + Play.Cell(3, 3), "wait 2"); // a cross power-up turn: no hazard turn
             Assert.Equal(new[] { 2, 1 }, new[] { G.Moves, RubbleHazard.TurnCount });
             Turn(3, 3);
             Assert.Equal(1, On(Junk));

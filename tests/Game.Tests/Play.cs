@@ -24,5 +24,12 @@ namespace Game.Tests
                 Do("click LegalAcceptButton");
             Do("wait 1", "tap 540 960", "wait 4");
         }
+
+        /// <summary>Cell (x, y)'s centre on the screen, as " X Y" for a tap or drag command.</summary>
+        public static string Cell(int x, int y)
+        {
+            var p = BaseGrid.Instance.Cells[x, y].position;
+            return " " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
+        }
     }
 }

@@ -35,16 +35,14 @@ namespace Game.Tests
             new GameObject("Probe").AddComponent<Probe>();
         }
 
-        static string C(int x, int y) => (int)(540 + (x - 3) * 69.3f) + " " + (int)(560 + (3 - y) * 69.3f);
-
         /// <summary>Drags power-up icon i (1..3) onto cell (x, y), resting there a moment.</summary>
-        static string Use(int i, int x, int y) => Play.Do("drag " + (270 * i) + " 170 " + C(x, y) + " " + C(x, y), "wait 3");
+        static string Use(int i, int x, int y) => Play.Do("drag " + (270 * i) + " 170" + Play.Cell(x, y) + Play.Cell(x, y), "wait 3");
 
         /// <summary>A normal turn: a chain of three Water down rows 4 to 6 of column x.</summary>
         static void Turn(int x)
         {
             for (int y = 4; y < 7; y++) G.SpawnBlock(new Point2(x, y), EBlockType.Water, 1, null, true);
-            Play.Do("drag " + C(x, 4) + " " + C(x, 5) + " " + C(x, 6), "wait 2");
+            Play.Do("drag" + Play.Cell(x, 4) + Play.Cell(x, 5) + Play.Cell(x, 6), "wait 2");
         }
 
         static int Count(EBlockType t) => G.BlockTypesOnBoard.TryGetValue(t, out var l) ? l.Count : 0;
@@ -106,7 +104,7 @@ namespace Game.Tests
                 ResourceManager.Instance.SetHardCurrency(100);
                 Open("Rock", 3);
                 Contains("PowerupCountText_1  text=\"1/3\"", Play.Do("show"));
-                Play.Do("drag 270 170 540 1300", "wait 1");      // dropped off the grid: free
+                Play.Do("drag 270 170 540 1700", "wait 1");      // dropped off the grid: free
                 Equal((1, 100, 0), (PlayerStats.Instance.Powerups[0], ResourceManager.Instance.HardCurrency, G.Moves));
                 Use(1, 3, 3);
                 Equal((0, 100, 1), (PlayerStats.Instance.Powerups[0], ResourceManager.Instance.HardCurrency, G.Moves));

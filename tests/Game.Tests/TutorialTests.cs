@@ -14,7 +14,7 @@ namespace Game.Tests
         static string At(params int[] xy)
         {
             var s = "drag";
-            for (int i = 0; i < xy.Length; i += 2) s += $" {Cell(xy[i], xy[i + 1]).x:0} {Cell(xy[i], xy[i + 1]).y:0}";
+            for (int i = 0; i < xy.Length; i += 2) s += Play.Cell(xy[i], xy[i + 1]);
             return s;
         }
         static string Text(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
@@ -40,11 +40,13 @@ namespace Game.Tests
                 var p = Pointer();
                 True(Mathf.Round(p.x) == 540 && p.y <= 920 && p.y >= 880, p.ToString());
 
-                // The fade into GalaxyRock ends with the reload of the saved step: Down, above the Start button (y 300, 130 high).
+                // The fade into GalaxyRock ends with the reload of the saved step: Down, above the Start button (y 300, 130 high);
+                // the pointer's margins are canvas units, times the galaxy canvas's scale s.
                 Play.Do("tap 540 960", "wait 4");
                 Equal(("GalaxyRock", (ETutorialStep.FirstLevel, 0)), (Application.loadedLevelName, Saved()));
                 p = Pointer();
-                True(Mathf.Round(p.x) == 540 && p.y >= 385 && p.y <= 425, p.ToString());
+                float s = GameObject.Find("Canvas").GetComponent<Canvas>().scaleFactor;
+                True(Mathf.Round(p.x) == 540 && p.y >= 300 + 85 * s && p.y <= 300 + 125 * s, p.ToString());
 
                 Contains("\"This is the goal of this asteroid.\"", Play.Do("click Start_button", "wait 4", "show"));
                 Equal((ETutorialStep.FirstLevel, 1), Saved());
