@@ -114,6 +114,7 @@ public class AsteroidBase : MonoBehaviour
     public void IncreaseGameTime(float seconds)
     {
         GameTime += TimeSpan.FromSeconds(seconds);
+        BaseGrid.Instance.Timer += TimeSpan.FromSeconds(seconds);
     }
 
     /// <summary>

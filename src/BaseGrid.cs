@@ -85,7 +85,7 @@ public class BaseGrid : MonoBehaviour
 
     public int MaxMoves { get; private set; }
 
-    public TimeSpan Timer { get; private set; }
+    public TimeSpan Timer { get; set; }
 
     public bool LastGameSuccess { get; set; }
 

@@ -83,7 +83,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void KeysUAndRUnlockAndResetTheFocusedLevel()
+        public void KeysUAndRUnlockAndResetTheFocusedLevelAndF1AddsTime()
         {
             Sandbox.Run(() =>
             {
@@ -100,6 +100,12 @@ namespace Game.Tests
                 Assert.StartsWith("1", PlayerPrefs.GetString(focus.Level.GUID));
                 Play.Do("key R");
                 Assert.False(focus.Level.IsUnlocked);
+
+                // F1 adds 30 s to the running level's timer.
+                Play.Do("key U", "click Start_button", "wait 5");
+                var timer = BaseGrid.Instance.Timer;
+                Play.Do("key F1");
+                Assert.Equal(timer + System.TimeSpan.FromSeconds(30), BaseGrid.Instance.Timer);
             });
         }
 
