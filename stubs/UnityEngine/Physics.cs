@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            var local = QMath.Rotate(QMath.Inverse(transform.rotation), position - transform.position);
+            var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float z = local.z, hh = HalfHeight(z), hw = hh * aspect;
             var r = pixelRect;
             if (hh == 0) return new Vector3(r.x + r.width / 2, r.y + r.height / 2, z);
@@ -62,7 +62,7 @@ namespace UnityEngine
             float z = position.z, hh = HalfHeight(z), hw = hh * aspect;
             float nx = r.width == 0 ? 0 : (position.x - r.x) / r.width * 2f - 1f, ny = r.height == 0 ? 0 : (position.y - r.y) / r.height * 2f - 1f;
             var local = new Vector3(nx * hw, ny * hh, z);
-            return transform.position + QMath.Rotate(transform.rotation, local);
+            return transform.position + transform.rotation * local;
         }
         public Ray ScreenPointToRay(Vector3 position)
         {

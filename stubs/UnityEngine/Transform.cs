@@ -20,7 +20,7 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return QMath.ToEuler(localRot); } set { localRot = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -29,33 +29,33 @@ namespace UnityEngine
         }
         public Quaternion rotation
         {
-            get { return ReferenceEquals(parentField, null) ? localRot : QMath.Mul(parentField.rotation, localRot); }
-            set { localRot = ReferenceEquals(parentField, null) ? value : QMath.Mul(QMath.Inverse(parentField.rotation), value); }
+            get { return ReferenceEquals(parentField, null) ? localRot : parentField.rotation * localRot; }
+            set { localRot = ReferenceEquals(parentField, null) ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return QMath.ToEuler(rotation); } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale
         {
-            get { var s = localScl; return ReferenceEquals(parentField, null) ? s : QMath.Scale(parentField.lossyScale, s); }
+            get { var s = localScl; return ReferenceEquals(parentField, null) ? s : Vector3.Scale(parentField.lossyScale, s); }
         }
 
-        public Vector3 forward { get { return QMath.Rotate(rotation, new Vector3(0, 0, 1)); } set { rotation = Quaternion.LookRotation(value, new Vector3(0, 1, 0)); } }
-        public Vector3 right { get { return QMath.Rotate(rotation, new Vector3(1, 0, 0)); } }
-        public Vector3 up { get { return QMath.Rotate(rotation, new Vector3(0, 1, 0)); } }
+        public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } set { rotation = Quaternion.LookRotation(value, new Vector3(0, 1, 0)); } }
+        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
+        public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            var local = localPos + QMath.Rotate(localRot, QMath.Scale(localScl, p));
+            var local = localPos + localRot * Vector3.Scale(localScl, p);
             return ReferenceEquals(parentField, null) ? local : parentField.TransformPoint(local);
         }
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var inParent = ReferenceEquals(parentField, null) ? p : parentField.InverseTransformPoint(p);
-            var v = QMath.Rotate(QMath.Inverse(localRot), inParent - localPos);
+            var v = Quaternion.Inverse(localRot) * (inParent - localPos);
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
-        public Vector3 TransformDirection(Vector3 d) { return QMath.Rotate(rotation, d); }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         // ---- hierarchy ----
         public Transform parent { get { return parentField; } set { SetParent(value, true); } }
@@ -121,21 +121,21 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRot = QMath.Mul(localRot, q); else rotation = QMath.Mul(q, rotation);
+            if (relativeTo == Space.Self) localRot = localRot * q; else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
         public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
         public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
-            var q = QMath.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRot = QMath.Mul(localRot, q); else rotation = QMath.Mul(q, rotation);
+            var q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRot = localRot * q; else rotation = q * rotation;
         }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
-            var q = QMath.AngleAxis(angle, axis);
-            position = point + QMath.Rotate(q, position - point);
-            rotation = QMath.Mul(q, rotation);
+            var q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
         }
         public void LookAt(Transform target) { LookAt(target.position, new Vector3(0, 1, 0)); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, new Vector3(0, 1, 0)); }
@@ -198,62 +198,5 @@ namespace UnityEngine
             base.CopyFrom(src);
             if (src is RectTransform r) { sizeDelta = r.sizeDelta; pivot = r.pivot; anchorMin = r.anchorMin; anchorMax = r.anchorMax; }
         }
-    }
-
-    /// Quaternion/vector helpers on raw fields (Unity conventions: Hamilton product, ZXY Euler order).
-    internal static class QMath
-    {
-        public static Quaternion Mul(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-            if (n == 0) return new Quaternion(0, 0, 0, 1);
-            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-        public static Vector3 Rotate(Quaternion q, Vector3 v)
-        {
-            float x = q.x * 2f, y = q.y * 2f, z = q.z * 2f;
-            float xx = q.x * x, yy = q.y * y, zz = q.z * z, xy = q.x * y, xz = q.x * z, yz = q.y * z;
-            float wx = q.w * x, wy = q.w * y, wz = q.w * z;
-            return new Vector3(
-                (1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
-                (xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
-                (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
-        }
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            float len = (float)Math.Sqrt(axis.x * axis.x + axis.y * axis.y + axis.z * axis.z);
-            if (len < 1e-6f) return new Quaternion(0, 0, 0, 1);
-            float half = angle * (float)Math.PI / 360f, s = (float)Math.Sin(half) / len;
-            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
-        }
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        /// Euler angles in degrees (0..360), inverse of Quaternion.Euler (rotation Z, then X, then Y).
-        public static Vector3 ToEuler(Quaternion q)
-        {
-            float sinX = 2f * (q.w * q.x - q.y * q.z);
-            sinX = Math.Max(-1f, Math.Min(1f, sinX));
-            float x = (float)Math.Asin(sinX), y, z;
-            if (Math.Abs(sinX) < 0.9999f)
-            {
-                y = (float)Math.Atan2(2f * (q.w * q.y + q.x * q.z), 1f - 2f * (q.x * q.x + q.y * q.y));
-                z = (float)Math.Atan2(2f * (q.w * q.z + q.x * q.y), 1f - 2f * (q.x * q.x + q.z * q.z));
-            }
-            else
-            {
-                y = (float)Math.Atan2(-2f * (q.x * q.z - q.w * q.y), 1f - 2f * (q.y * q.y + q.z * q.z));
-                z = 0;
-            }
-            const float deg = 180f / (float)Math.PI;
-            return new Vector3(Wrap(x * deg), Wrap(y * deg), Wrap(z * deg));
-        }
-        static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
     }
 }
