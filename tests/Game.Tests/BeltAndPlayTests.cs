@@ -11,8 +11,7 @@ namespace Game.Tests
         /// <summary>Tutorial off, levels unlocked (the game's API), from the splash into GalaxyRock.</summary>
         static void ToRock(params string[] unlocked)
         {
-            TutorialData.Instance.IsEnabled = false;
-            TutorialData.Save(TutorialData.Instance);
+            Play.TutorialOff();
             foreach (var guid in unlocked) Level.UpdateStoredData(new Level { GUID = guid, IsUnlocked = true }, true);
             Play.ToMap();
             Play.Do("tap 540 960", "wait 4");

@@ -13,8 +13,7 @@ namespace Game.Tests
         /// <summary>The map with the tutorial off (as the game stores it) and comets of 20 s (the game's own config).</summary>
         static void ToMap()
         {
-            TutorialData.Instance.IsEnabled = false;
-            TutorialData.Save(TutorialData.Instance);
+            Play.TutorialOff();
             Play.ToMap();
             CometConfig.Instance.GameTime = 20;
         }

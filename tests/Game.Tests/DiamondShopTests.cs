@@ -7,17 +7,10 @@ namespace Game.Tests
     /// <summary>The diamond shop: opened from the station's top bar, packs from the store's catalogue, purchases through Store and MSDK.</summary>
     public class DiamondShopTests
     {
-        static int exceptions;
-
         /// <summary>Boots with the tutorial off, flies to the station and opens the shop with the top bar's diamond button.</summary>
         static string OpenShop()
         {
-            TutorialData.Instance.IsEnabled = false;
-            TutorialData.Save(TutorialData.Instance);
-            exceptions = 0;
-            Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) exceptions++; };
-            Play.ToMap();
-            Play.Do("tap 188 1440", "wait 3");
+            Play.ToStation();
             Assert.Equal("SpaceStation", Application.loadedLevelName);
             return Play.Do("click DiamondPlusButton", "wait 1", "show");
         }
@@ -51,7 +44,7 @@ namespace Game.Tests
                 Assert.Empty(Store.Instance.m_listeners);
 
                 Assert.DoesNotContain("DiamondShop", Play.Do("click DiamondShopCloseButton", "wait 1", "show"));
-                Assert.Equal(0, exceptions);
+                Assert.Equal(0, Play.Exceptions);
             });
         }
 
@@ -78,7 +71,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { MSDK.msdk_TransactionStatus.TRANSACTION_COMPLETED, MSDK.msdk_TransactionStatus.TRANSACTION_FAILED },
                     MSDK.StandIn.Purchases.Select(p => p.transactionStatus));
                 Assert.Single(MSDK.StandIn.Consumed);
-                Assert.Equal(0, exceptions);
+                Assert.Equal(0, Play.Exceptions);
             });
         }
     }

@@ -12,8 +12,7 @@ public class EndOfLevelTests
     /// <summary>The map with the tutorial off (as the game stores it).</summary>
     static void ToMap()
     {
-        TutorialData.Instance.IsEnabled = false;
-        TutorialData.Save(TutorialData.Instance);
+        Play.TutorialOff();
         Play.ToMap();
     }
 

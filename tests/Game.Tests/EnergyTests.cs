@@ -9,8 +9,7 @@ namespace Game.Tests
         /// <summary>Tutorial off, energy and diamonds as the game stores them.</summary>
         static void Prepare(float energy, int diamonds)
         {
-            TutorialData.Instance.IsEnabled = false;
-            TutorialData.Save(TutorialData.Instance);
+            Play.TutorialOff();
             PlayerPrefs.SetFloat("Energy", energy);
             PlayerPrefs.SetInt("HardCurrency_StoredValue", diamonds);
         }

@@ -14,7 +14,7 @@ public class GridRulesTests
     /// <summary>Unlocks level n (the galaxy's highest), loads the galaxy and starts it.</summary>
     static void Open(string galaxy, int n)
     {
-        TutorialData.Instance.IsEnabled = false; TutorialData.Save(TutorialData.Instance);
+        Play.TutorialOff();
         Level.UpdateStoredData(new Level { GUID = galaxy.ToLower() + "-00" + n, IsUnlocked = true }, true);
         if (G == null) Program.Boot("Galaxy" + galaxy); else Engine.LoadScene("Galaxy" + galaxy);
         Play.Do("wait 1", "click Start_button", "wait 5");

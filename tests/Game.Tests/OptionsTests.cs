@@ -11,8 +11,7 @@ namespace Game.Tests
         /// <summary>Boots with the tutorial off, flies from the map to the station and opens the top bar's options.</summary>
         static void ToOptions()
         {
-            TutorialData.Instance.IsEnabled = false;
-            TutorialData.Save(TutorialData.Instance);
+            Play.TutorialOff();
             urls = "";
             Application.logMessageReceived += (m, s, t) => { if (m.StartsWith("OpenURL ")) urls += m.Substring(8) + ";"; };
             Play.ToMap();

@@ -15,6 +15,25 @@ namespace Game.Tests
             return output.ToString();
         }
 
+        /// <summary>Exceptions logged since <see cref="TutorialOff"/>.</summary>
+        public static int Exceptions;
+
+        /// <summary>Saves the tutorial as switched off (it blocks most ways in) and counts the exceptions logged from now on.</summary>
+        public static void TutorialOff()
+        {
+            TutorialData.Instance.IsEnabled = false;
+            TutorialData.Save(TutorialData.Instance);
+            Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) Exceptions++; };
+        }
+
+        /// <summary>Boots with the tutorial off and flies from the map to the space station.</summary>
+        public static void ToStation()
+        {
+            TutorialOff();
+            ToMap();
+            Do("tap 188 1440", "wait 3");
+        }
+
         /// <summary>Starts the program and plays from the splash screen to the galaxy map.</summary>
         public static void ToMap()
         {

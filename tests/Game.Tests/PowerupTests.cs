@@ -26,8 +26,7 @@ namespace Game.Tests
 
         static void Open(string galaxy, int n)
         {
-            TutorialData.Instance.IsEnabled = false;
-            TutorialData.Save(TutorialData.Instance);
+            Play.TutorialOff();
             for (int i = 0; i < 3; i++) UnlockManager.Instance.TrySetPowerupValue(i, true);
             Level.UpdateStoredData(new Level { GUID = galaxy.ToLower() + "-00" + n, IsUnlocked = true }, true);
             Program.Boot("Galaxy" + galaxy);

@@ -5,19 +5,6 @@ namespace Game.Tests
 {
     public class SpaceStationTests
     {
-        static int exceptions;
-
-        /// <summary>Boots with the tutorial off (it blocks the station) and flies from the map to it.</summary>
-        static void ToStation()
-        {
-            TutorialData.Instance.IsEnabled = false;
-            TutorialData.Save(TutorialData.Instance);
-            exceptions = 0;
-            Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) exceptions++; };
-            Play.ToMap();
-            Play.Do("tap 188 1440", "wait 3");
-        }
-
         [Fact]
         public void ResearchPaysRaisesTheLevelAndAppliesItsEffect()
         {
@@ -26,7 +13,7 @@ namespace Game.Tests
                 UnlockManager.Instance.TryUnlockResearch(EResearchType.Energy);
                 UnlockManager.Instance.TryUnlockResearch(EResearchType.Comet);
                 ResourceManager.Instance.IncreaseCredits(600);
-                ToStation();
+                Play.ToStation();
                 var screen = Play.Do("click ResearchCenterIcon", "wait 2", "click Research_icon 1", "wait 1", "show");
                 Assert.Contains("text=\"Energy: level 2 next\"", screen);
                 Assert.Contains("ResearchCostCredits  text=\"500\"", screen);
@@ -43,7 +30,7 @@ namespace Game.Tests
                 // Back with no window open leaves for the map.
                 Play.Do("key Escape", "wait 2");
                 Assert.Equal("galaxy_map", Application.loadedLevelName);
-                Assert.Equal(0, exceptions);
+                Assert.Equal(0, Play.Exceptions);
             });
         }
 
@@ -56,7 +43,7 @@ namespace Game.Tests
                 ResearchConfigManager.Instance.SetAsActivatedConfig(ResearchConfigManager.Instance.GetConfigByLevel(EResearchType.Energy, 11));
                 ResourceManager.Instance.IncreaseCredits(14000);
                 ResourceManager.Instance.IncreaseResources(EBlockType.Iridium, 18);
-                ToStation();
+                Play.ToStation();
                 Play.Do("click ResearchCenterIcon", "wait 2", "click Research_icon 1", "wait 1", "click ResearchUpgradeButton", "wait 1");
                 Assert.True(ResearchConfigManager.Instance.IsMaxed(EResearchType.Energy));
                 Assert.Equal(34, EnergyManager.Instance.MaxValue);
@@ -67,7 +54,7 @@ namespace Game.Tests
                 screen = Play.Do("click Research_icon 1", "wait 1", "show");
                 Assert.Contains("text=\"Maximum level reached\"", screen);
                 Assert.DoesNotContain("ResearchUpgradeButton", screen);
-                Assert.Equal(0, exceptions);
+                Assert.Equal(0, Play.Exceptions);
             });
         }
 
@@ -79,7 +66,7 @@ namespace Game.Tests
                 UnlockManager.Instance.TryUnlockResearch(EResearchType.Energy);
                 ResourceManager.Instance.IncreaseCredits(100);
                 ResourceManager.Instance.SetHardCurrency(5);
-                ToStation();
+                Play.ToStation();
                 // From the cost row: 400 credits are missing; too few diamonds opens the shop.
                 var screen = Play.Do("click ResearchCenterIcon", "wait 2", "click ResearchUnlock_1", "wait 1", "show");
                 Assert.Contains("BuyResourcesCreditsAmount  text=\"400\"", screen);
@@ -100,7 +87,7 @@ namespace Game.Tests
                 Assert.Equal(0, ResourceManager.Instance.GetCredits());
                 Assert.Equal(150 - diamonds, ResourceManager.Instance.GetHardCurrency());
                 Assert.Contains("ResearchLevel_1  text=\"2\"", screen);
-                Assert.Equal(0, exceptions);
+                Assert.Equal(0, Play.Exceptions);
             });
         }
 
@@ -112,7 +99,7 @@ namespace Game.Tests
             {
                 UnlockManager.Instance.TryUnlockItem(EBlockType.VerticalItem);
                 ResourceManager.Instance.IncreaseCredits(600);
-                ToStation();
+                Play.ToStation();
                 var screen = Play.Do("click Laboratory_icon 1", "wait 1", "show");
                 Assert.Contains("UpgradeValue_3  text=\"2 > 3\"", screen);
                 Assert.Contains("UpgradeCostCreditsText  text=\"200\"", screen);
@@ -120,7 +107,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("UpgradeDetailWindow", screen);
                 Assert.Contains("ItemLevel_1  text=\"2\"", screen);
                 Assert.Equal(400, ResourceManager.Instance.GetCredits());
-                Assert.Equal(0, exceptions);
+                Assert.Equal(0, Play.Exceptions);
                 Engine.Execute("quit");
             });
             Sandbox.Run(dir, () =>
@@ -136,7 +123,7 @@ namespace Game.Tests
         {
             Sandbox.Run(() =>
             {
-                ToStation();
+                Play.ToStation();
                 // A drag turns the station two compartments on, to the communication hub.
                 Assert.Contains("CommunicationHubPanelTitle", Play.Do("drag 900 1300 700 1300", "wait 3", "show"));
                 Play.Do("click ConnectButton", "wait 1.4", "wait 1");
@@ -149,7 +136,7 @@ namespace Game.Tests
                 Assert.Contains("CommunicationHubPanelTitle", screen);
                 Play.Do("tap 110 1650", "wait 2");
                 Assert.Equal("galaxy_map", Application.loadedLevelName);
-                Assert.Equal(0, exceptions);
+                Assert.Equal(0, Play.Exceptions);
             });
         }
     }

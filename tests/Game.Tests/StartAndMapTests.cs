@@ -42,8 +42,7 @@ namespace Game.Tests
         {
             Sandbox.Run(() =>
             {
-                TutorialData.Instance.IsEnabled = false;
-                TutorialData.Save(TutorialData.Instance);
+                Play.TutorialOff();
                 Play.ToMap();
                 Play.Do("tap 983 960", "wait 3", "tap 540 960", "wait 3");
                 Assert.Equal("galaxy_map", Application.loadedLevelName);
