@@ -80,7 +80,7 @@ public static class Gateway {
     if (string.IsNullOrEmpty(path)) path = Path.Combine(AppContext.BaseDirectory, "owned-applications.json");
     if (File.Exists(path))
       foreach (var kv in JsonNode.Parse(File.ReadAllText(path)).AsObject())
-        d[kv.Key] = kv.Value.AsArray().Select(a => a.GetValue<string>()).ToList();
+        if (kv.Value is JsonArray apps) d[kv.Key] = apps.Select(a => a.GetValue<string>()).ToList();
     return d;
   }
 
