@@ -181,7 +181,7 @@ public class AsteroidPreviewHandler : MonoBehaviour
                     text = string.Format("{0}", Mathf.Max(0, Mathf.CeilToInt(CameraHandler.Focus.Health - CameraHandler.Focus.MaxHealth) + level.Objectives[i].Amount));
                     break;
                 case EObjectiveType.CollectCredits:
-                    text = string.Format("{0}", Mathf.Max(0, level.Objectives[i].Amount - ResourceManager.Instance.ConvertResourcesToCredits(level, BaseGrid.Instance.BlocksDestroyed)));
+                    text = string.Format("{0}", Mathf.Max(0, level.Objectives[i].Amount - (BaseGrid.Instance == null ? 0 : ResourceManager.Instance.ConvertResourcesToCredits(level, BaseGrid.Instance.BlocksDestroyed))));
                     break;
                 // An unrecognised objective type is logged and leaves the text empty, but the tick
                 // state below is still applied.

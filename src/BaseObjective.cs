@@ -60,7 +60,7 @@ public class BaseObjective : IObjective
                 return (CameraHandler.Focus.Health <= 0);
 
             case EObjectiveType.CollectCredits:
-                return ResourceManager.Instance.ConvertResourcesToCredits(CameraHandler.Focus.Level, BaseGrid.Instance.BlocksDestroyed) >= Amount;
+                return (BaseGrid.Instance == null ? 0 : ResourceManager.Instance.ConvertResourcesToCredits(CameraHandler.Focus.Level, BaseGrid.Instance.BlocksDestroyed)) >= Amount;
 
             case EObjectiveType.OpenContainer:
                 // A block type that has never been destroyed has no entry in the tally and counts

@@ -164,17 +164,19 @@ public class GridRulesTests
     {
         Sandbox.Run(() =>
         {
-            Open("Rock", 1); Met("1", 0, 14); // DestroyAsteroid, health 20
-            Open("Rock", 2); Met("12", 0, 14, Minerals); // CollectOrDestroy 12 Minerals
-            Open("Rock", 5); Set(Container, 1, 1, 4, 1); Met("2", 0, 7, Gold); // OpenContainer 2
-            Open("Gas", 1); Met("40", 4, 21); // ReduceHealthTo 20 from 60
-            Open("Ice", 1); Met("30", 4, 21); // ReduceHealthBy 30 from 80
-            Open("Fire", 4); // CollectCredits 500 at 19 a block
+            Open("Fire", 4); // CollectCredits 500 at 19 a block; the belt opens on it before any grid exists
+            Assert.Equal(0, Play.Exceptions);
+            Assert.Equal("500", GameObject.Find("AsteroidPreviewItemRequired_2").GetComponent<Text>().text);
             Assert.Equal("500", Progress(2));
             Snake(5, 14);
             Assert.Equal("234", Progress(2));
             Snake(5, 14);
             Assert.True(BaseGrid.CurrentLevel.Objectives[1].CheckObjectiveCondition());
+            Open("Rock", 1); Met("1", 0, 14); // DestroyAsteroid, health 20
+            Open("Rock", 2); Met("12", 0, 14, Minerals); // CollectOrDestroy 12 Minerals
+            Open("Rock", 5); Set(Container, 1, 1, 4, 1); Met("2", 0, 7, Gold); // OpenContainer 2
+            Open("Gas", 1); Met("40", 4, 21); // ReduceHealthTo 20 from 60
+            Open("Ice", 1); Met("30", 4, 21); // ReduceHealthBy 30 from 80
         });
     }
 
