@@ -16,6 +16,7 @@ public class ProfileUI : MonoBehaviour
         LogoutButton.gameObject.SetActive(false);
         PlaygroundHandler.Instance.EventHandler.OnUserDataReceived += OnLogin;
         PlaygroundHandler.Instance.EventHandler.OnLogout += OnLogout;
+        if (PlaygroundHandler.Instance.LoggedIn) PlaygroundHandler.Instance.GetUserProfile();
     }
 
     public void OnDestroy()

@@ -49,6 +49,7 @@ public static class StationScene
         profile.AvatarImage = Img("AvatarImage", profile.transform, 110, 600, 100, 100);
         profile.PlayerName = Txt("PlayerName", profile.transform, 420, 600, 480, 90);
         profile.LogoutButton = Cap(Btn("LogoutButton", profile.transform, 860, 600, 260, 100, () => PlaygroundHandler.Instance.Logout()), "Log out");
+        profile.OnLogout(); // before a sign-in the hub shows the name that a logout leaves
         Cap(Btn("SignInButton", hub.transform, W / 2, 250, 500, 120, () => Object.FindObjectOfType<PlaygroundInitializer>().LaunchAuthentication()), "Sign in");
         var hall = Panel<HallOfFameUI>(c, "HallOfFamePanel", "StationHallOfFame");
         var control = Panel<ControlUI>(c, "ControlCenterPanel", "StationControlCenter");

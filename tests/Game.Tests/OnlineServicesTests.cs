@@ -50,16 +50,19 @@ namespace Game.Tests
                 SignIn.ProfileName = "Vega";
                 Play.ToMap();
                 Play.Do("tap 188 1440", "wait 3", "click CommunicationHubIcon", "wait 2");
-                Assert.NotEqual("Vega", GameObject.Find("PlayerName").GetComponent<Text>().text);
+                var name = GameObject.Find("PlayerName").GetComponent<Text>().text;
+                Assert.NotEqual("Vega", name);
+                Assert.NotEmpty(name);
                 Play.Do("click SignInButton", "wait 1");
                 Assert.True(PlaygroundHandler.Instance.LoggedIn);
+                Assert.Equal("Vega", GameObject.Find("PlayerName").GetComponent<Text>().text);
+                // a new station after the map still shows the open session
+                Play.Do("key Escape", "wait 3", "tap 188 1440", "wait 3", "click CommunicationHubIcon", "wait 2");
                 Assert.Equal("Vega", GameObject.Find("PlayerName").GetComponent<Text>().text);
                 Play.Do("click LogoutButton", "wait 1");
                 Assert.False(SignIn.IsSignedIn);
                 Assert.Null(GameObject.Find("LogoutButton"));
-                var name = GameObject.Find("PlayerName").GetComponent<Text>().text;
-                Assert.NotEqual("Vega", name);
-                Assert.NotEmpty(name);
+                Assert.Equal(name, GameObject.Find("PlayerName").GetComponent<Text>().text);
             });
         }
 
