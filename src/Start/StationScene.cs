@@ -64,6 +64,8 @@ public static class StationScene
         var items = Art(lab.gameObject.AddComponent<ItemUnlockUIHandler>());
         items.ItemImages = new Image[5];
         items.ItemButtons = new Button[5];
+        var unlocks = research.gameObject.AddComponent<ResearchUnlockUIHandler>(); // each row's "+" follows the lock as its icon does
+        unlocks.ItemButtons = new Button[5];
         var researches = Art(research.gameObject.AddComponent<ResearchUnlockUIHandler>());
         researches.ItemImages = new Image[5];
         researches.ItemButtons = new Button[5];
@@ -90,7 +92,7 @@ public static class StationScene
             rinfo.Headline = Txt("ResearchHeadline_" + (i + 1), row, 280, y, 220, 70);
             rinfo.Level = Txt("ResearchLevel_" + (i + 1), row, 430, y, 80, 70);
             Costs(rinfo, row, "Research", i, y);
-            Cap(Btn("ResearchUnlock_" + (i + 1), row, 1000, y, 80, 80, rinfo.TryToUnlock), "+");
+            unlocks.ItemButtons[i] = Cap(Btn("ResearchUnlock_" + (i + 1), row, 1000, y, 80, 80, rinfo.TryToUnlock), "+");
         }
         k.Activate();
     }

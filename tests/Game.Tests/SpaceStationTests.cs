@@ -14,7 +14,10 @@ namespace Game.Tests
                 UnlockManager.Instance.TryUnlockResearch(EResearchType.Comet);
                 ResourceManager.Instance.IncreaseCredits(600);
                 Play.ToStation();
-                var screen = Play.Do("click ResearchCenterIcon", "wait 2", "click Research_icon 1", "wait 1", "show");
+                // A locked research's "+" does nothing.
+                Play.Do("click ResearchCenterIcon", "wait 2", "click ResearchUnlock_4", "wait 1");
+                Assert.Equal(0, ResearchConfigManager.Instance.GetActiveConfig(EResearchType.Diamond).Level);
+                var screen = Play.Do("click Research_icon 1", "wait 1", "show");
                 Assert.Contains("text=\"Energy: level 2 next\"", screen);
                 Assert.Contains("ResearchCostCredits  text=\"500\"", screen);
                 // The detail window pages with a swipe to the next unlocked research and back.
