@@ -10,7 +10,9 @@ using static SceneKit;
 /// the preview and Start_button show in the lower half; once a level starts, the board slides up
 /// into the lower 1640 px (power-ups at y 150, grid centred at (540, GridY), summary and HP above it).
 /// The canvas scales by 2 (CanvasScaler, 540 x 960 reference); the start lays the UI out in pixels
-/// at scale 1, except the grid and its borders, which the game sizes in canvas units: drawn at 2x.
+/// at scale 1, except the grid and its borders, which the game sizes in canvas units, and the
+/// tutorial pointer's targets (Start_button, the objective bases, HPBasePanel), whose sizes the
+/// pointer reads as canvas units: drawn at 2x.
 /// </summary>
 public static class GalaxyScene
 {
@@ -137,9 +139,10 @@ public static class GalaxyScene
             Txt("AsteroidPreviewItemName_" + i, b, x, 530, 280, 50);
             Txt("AsteroidPreviewItemRequired_" + i, b, x, 480, 280, 50);
         }
-        var startButton = Btn("Start_button", p, W / 2, 300, 420, 130, null);
+        var startButton = Btn("Start_button", p, W / 2, 300, 210, 65, null);
+        startButton.transform.localScale = new Vector3(2, 2, 1);
         startButton.onClick.AddListener(startButton.gameObject.AddComponent<StartButton>().StartButtonPressed);
-        Img("Image", startButton.transform, W / 2, 300, 420, 130, "StartButton");
+        Img("Image", startButton.transform, W / 2, 300, 210, 65, "StartButton");
         Cap(startButton, "AsteroidPlay", true);
     }
 
@@ -196,21 +199,23 @@ public static class GalaxyScene
         for (int i = 1; i <= 3; i++)
         {
             float x = 120 + (i - 1) * 200;
-            var b = UI("AsteroidPreviewBaseInSession_" + i, summary, x, 900, 180, 160);
+            var b = UI("AsteroidPreviewBaseInSession_" + i, summary, x, 900, 90, 80);
+            b.localScale = new Vector3(2, 2, 1);
             Group(b);
-            Img("AsteroidPreviewIconInSession_" + i, b, x, 920, 80, 80);
-            Group(Txt("AsteroidPreviewTextInSession_" + i, b, x, 850, 160, 50).transform, false);
-            Group(Img("AsteroidPreviewHook_" + i, b, x + 50, 850, 50, 50).transform, false).alpha = 0f;
+            Img("AsteroidPreviewIconInSession_" + i, b, x, 920, 40, 40);
+            Group(Txt("AsteroidPreviewTextInSession_" + i, b, x, 850, 80, 25).transform, false);
+            Group(Img("AsteroidPreviewHook_" + i, b, x + 50, 850, 25, 25).transform, false).alpha = 0f;
         }
         Txt("HighScoreText", summary, 720, 900, 200, 100);
         Loc("AsteroidTimer", summary, 920, 900, 300, 160, "AsteroidMoves");
         summary.position += new Vector3(0, 570, 0); // above the grid and its 2x scale: y 1470
 
-        var hp = UI("HPBasePanel", panel, W / 2, 990, 1000, 50);
+        var hp = UI("HPBasePanel", panel, W / 2, 990, 400, 25); // the bar's width, so the pointer lands beside the bar
+        hp.localScale = new Vector3(2, 2, 1);
         Group(hp, false);
         foreach (var n in new[] { "HPDamagePanel", "HPPanel" })
-            Pivot(Img(n, hp, W / 2, 990, 800, 36).rectTransform, 0f, 0.5f, 140, 990);
-        Txt("HPText", hp, W / 2, 990, 400, 50);
+            Pivot(Img(n, hp, W / 2, 990, 400, 18).rectTransform, 0f, 0.5f, 140, 990);
+        Txt("HPText", hp, W / 2, 990, 200, 25);
         hp.position += new Vector3(0, 605, 0); // y 1595
         return bases;
     }

@@ -40,16 +40,19 @@ namespace Game.Tests
                 var p = Pointer();
                 True(Mathf.Round(p.x) == 540 && p.y <= 920 && p.y >= 880, p.ToString());
 
-                // The fade into GalaxyRock ends with the reload of the saved step: Down, above the Start button (y 300, 130 high);
-                // the pointer's margins are canvas units, times the galaxy canvas's scale s.
+                // The fade into GalaxyRock ends with the reload of the saved step: Down, above the Start button (y 300, 65 canvas
+                // units high); the pointer's margins are canvas units, times the galaxy canvas's scale s.
                 Play.Do("tap 540 960", "wait 4");
                 Equal(("GalaxyRock", (ETutorialStep.FirstLevel, 0)), (Application.loadedLevelName, Saved()));
                 p = Pointer();
                 float s = GameObject.Find("Canvas").GetComponent<Canvas>().scaleFactor;
-                True(Mathf.Round(p.x) == 540 && p.y >= 300 + 85 * s && p.y <= 300 + 125 * s, p.ToString());
+                True(Mathf.Round(p.x) == 540 && p.y >= 300 + 52.5f * s && p.y <= 300 + 92.5f * s, p.ToString());
 
                 Contains("\"This is the goal of this asteroid.\"", Play.Do("click Start_button", "wait 4", "show"));
                 Equal((ETutorialStep.FirstLevel, 1), Saved());
+                // Down, just above the first goal (top at y 1470 + 40 units).
+                p = Pointer();
+                True(Mathf.Round(p.x) == 120 && p.y >= 1470 + 60 * s && p.y < 1470 + 100 * s, p.ToString());
                 Play.Do("click TutorialButton", "wait 2");
                 Equal((ETutorialStep.FirstLevel, 2), Step());
                 // Left: to the right of Minerals (2,2) on its way to (4,2).
@@ -61,6 +64,24 @@ namespace Game.Tests
                 Equal("17 / 20", Text("HPText"));
                 Equal(14, BaseGrid.Instance.MovesLeft);
                 Null(GameObject.Find("TutorialPointer(Clone)"));
+            });
+        }
+
+        [Fact]
+        public void TheHealthBarPointerLiesOnTheScreenBesideTheBar()
+        {
+            Sandbox.Run(() =>
+            {
+                TutorialData.Instance.CurrentStep = ETutorialStep.FirstLevel;
+                TutorialData.Instance.CurrentProgress = 12;
+                TutorialData.Save(TutorialData.Instance);
+                Level.UpdateStoredData(new Level { GUID = "rock-004", IsUnlocked = true }, true);
+                Play.ToMap();
+                Play.Do("tap 540 960", "wait 4", "click Start_button", "wait 4", "click TutorialButton", "wait 3");
+                Contains("\"This bar shows the health of the asteroid.\"", Engine.Show());
+                // Left: right of the bar (800 px from x 140), bobbing 80 px away from it.
+                var p = Pointer();
+                True(p.y == 1595 && p.x > 940 && p.x <= 1060, p.ToString());
             });
         }
 
