@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// "recorder": the alpha recorder's own scene, loaded when the program is given its name. The
-/// camera carries AlphaRecorder, one effect plays for a second, and the device console shows the log.
+/// camera carries AlphaRecorder, one effect plays for a second, the device console shows the log and
+/// the version label sits above it.
 /// </summary>
 public static class RecorderScene
 {
@@ -20,5 +21,6 @@ public static class RecorderScene
         effect.duration = 1f;
         effect.Play();
         new GameObject("DeviceConsole").AddComponent<DeviceConsole>();
+        new GameObject("ProjectVersion").AddComponent<ProjectVersionScript>();
     }
 }

@@ -22,7 +22,7 @@ public static class SplashScene
         splash.AsteroidMinerKayArt = Img("AsteroidMinerKayArt", k.Canvas, W / 2, H / 2, W, H);
         var panel = UI("TapToStartPanel", k.Canvas, W / 2, 400, W, 500);
         splash.TapToStartText = Loc("TapToStartText", panel, W / 2, 500, 900, 120, "SplashTapToStart");
-        Cap(Btn("PrivacyButton", panel, W / 2, 250, 500, 100, splash.OpenPrivacyURL), "Privacy policy");
+        Cap(Btn("PrivacyButton", panel, W / 2, 250, 500, 100, splash.OpenPrivacyURL), "OptionsPrivacy", true);
         panel.gameObject.SetActive(false);
         splash.TapTopStartPanel = panel;
         k.Activate(false);

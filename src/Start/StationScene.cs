@@ -44,13 +44,13 @@ public static class StationScene
         var lab = Panel<LaboratoryUI>(c, "LaboratoryPanel", "StationLaboratories");
         var research = Panel<ResearchUI>(c, "ResearchPanel", "StationResearchCenter");
         var hub = Panel<BasePanel>(c, "CommunicationHubPanel", "StationCommunicationHub");
-        Cap(Btn("ConnectButton", hub.transform, W / 2, 400, 500, 120, navigator.ShowConnectUI), "Connect");
+        Cap(Btn("ConnectButton", hub.transform, W / 2, 400, 500, 120, navigator.ShowConnectUI), "StationConnect", true);
         var profile = UI("Profile", hub.transform, W / 2, 600, 1000, 120).gameObject.AddComponent<ProfileUI>();
         profile.AvatarImage = Img("AvatarImage", profile.transform, 110, 600, 100, 100);
         profile.PlayerName = Txt("PlayerName", profile.transform, 420, 600, 480, 90);
-        profile.LogoutButton = Cap(Btn("LogoutButton", profile.transform, 860, 600, 260, 100, () => PlaygroundHandler.Instance.Logout()), "Log out");
+        profile.LogoutButton = Cap(Btn("LogoutButton", profile.transform, 860, 600, 260, 100, () => PlaygroundHandler.Instance.Logout()), "StationLogout", true);
         profile.OnLogout(); // before a sign-in the hub shows the name that a logout leaves
-        Cap(Btn("SignInButton", hub.transform, W / 2, 250, 500, 120, () => Object.FindObjectOfType<PlaygroundInitializer>().LaunchAuthentication()), "Sign in");
+        Cap(Btn("SignInButton", hub.transform, W / 2, 250, 500, 120, () => Object.FindObjectOfType<PlaygroundInitializer>().LaunchAuthentication()), "StationSignIn", true);
         var hall = Panel<HallOfFameUI>(c, "HallOfFamePanel", "StationHallOfFame");
         var control = Panel<ControlUI>(c, "ControlCenterPanel", "StationControlCenter");
         var connection = Panel<ConnectionUI>(c, "ConnectionPanel", "StationConnection");
@@ -118,13 +118,13 @@ public static class StationScene
     {
         var bar = UI("TopBar", c, W / 2, 1860, W, 120);
         var top = bar.gameObject.AddComponent<ControlTopBar>();
-        Cap(Btn("StationBackButton", bar, 70, 1860, 120, 100, top.OnBackButtonPressed), "Back");
+        Cap(Btn("StationBackButton", bar, 70, 1860, 120, 100, top.OnBackButtonPressed), "StationBack", true);
         top.Credits = Txt("CreditsText", bar, 240, 1860, 200, 80);
         top.Diamonds = Txt("DiamondsText", bar, 450, 1860, 160, 80);
         Cap(Btn("DiamondPlusButton", bar, 560, 1860, 80, 80, top.OnDiamondPlusPressed), "+");
         top.Energy = Txt("EnergyText", bar, 700, 1860, 160, 80);
         top.BuyEnergyButton = Cap(Btn("EnergyPlusButton", bar, 810, 1860, 80, 80, top.OnEnergyPlusPressed), "+");
-        Cap(Btn("OptionsButton", bar, 990, 1860, 120, 100, top.OnOptionButtonPressed), "Options");
+        Cap(Btn("OptionsButton", bar, 990, 1860, 120, 100, top.OnOptionButtonPressed), "OptionsHeadline", true);
 
         var res = UI("ResourceBar", UI("TopAnchor", c, W / 2, H, 0, 0), W / 2, 1740, W, 100);
         var bottom = Art(res.gameObject.AddComponent<ControlBottomBar>());

@@ -30,10 +30,10 @@ public static class WindowPrefabs
     public static void Legal(SceneKit k)
     {
         var w = k.Window<LegalTerms>("LegalTerms");
-        Txt("LegalTermsTitle", w.transform, X, Top, 800, 100, "Terms of use and privacy policy");
-        Txt("LegalTermsText", w.transform, X, 1100, 800, 600, "Please accept the terms of use and the privacy policy to play.");
-        Cap(Btn("LegalPrivacyButton", w.transform, X, 640, 600, 110, w.OpenPrivacyURL), "Privacy policy");
-        Cap(Btn("LegalAcceptButton", w.transform, X, Bottom, 600, 130, w.OnButtonPressed), "Accept");
+        Loc("LegalTermsTitle", w.transform, X, Top, 800, 100, "LegalHeadline");
+        Loc("LegalTermsText", w.transform, X, 1100, 800, 600, "LegalDescription");
+        Cap(Btn("LegalPrivacyButton", w.transform, X, 640, 600, 110, w.OpenPrivacyURL), "OptionsPrivacy", true);
+        Cap(Btn("LegalAcceptButton", w.transform, X, Bottom, 600, 130, w.OnButtonPressed), "LegalAccept", true);
     }
 
     public static void Dialog(SceneKit k)
@@ -113,10 +113,10 @@ public static class WindowPrefabs
     static void BuyEnergy(SceneKit k)
     {
         var w = k.Window<BuyEnergyWindow>("BuyEnergyWindow", 900, 900);
-        Txt("BuyEnergyTitle", w.transform, X, 1300, 800, 100, "Energy");
+        Loc("BuyEnergyTitle", w.transform, X, 1300, 800, 100, "EnergyHeadline");
         w.Energy = Txt("BuyEnergyEnergy", w.transform, X, 1180, 600, 90);
         w.Countdown = Txt("BuyEnergyCountdown", w.transform, X, 1060, 800, 90);
-        var buy = Cap(Btn("BuyEnergyBuyButton", w.transform, X, 750, 600, 120, w.OnBuyButtonPressed), "Refill");
+        var buy = Cap(Btn("BuyEnergyBuyButton", w.transform, X, 750, 600, 120, w.OnBuyButtonPressed), "EnergyRefill", true);
         w.Costs = Txt("BuyEnergyCosts", buy.transform, 820, 750, 120, 90);
         Cap(Btn("BuyEnergyCloseButton", w.transform, Right, 1360, 90, 90, w.OnCloseButtonPressed), "X");
     }
@@ -124,7 +124,7 @@ public static class WindowPrefabs
     static void DiamondShop(SceneKit k)
     {
         var w = k.Window<DiamondShop>("DiamondShop");
-        Txt("DiamondShopTitle", w.transform, X, Top, 800, 100, "Diamond shop");
+        Loc("DiamondShopTitle", w.transform, X, Top, 800, 100, "ShopHeadline");
         var prices = new Text[5]; var amounts = new Text[5]; var rebates = new Text[5]; var titles = new Text[5];
         for (int i = 0; i < 5; i++)
         {

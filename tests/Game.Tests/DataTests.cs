@@ -33,8 +33,8 @@ namespace Game.Tests
                 Assert.Equal((90, 6, 1.5f), (CometConfig.Instance.GameTime, CometConfig.Instance.SpawnIntervalHours, CometConfig.Instance.CreditsConversionMultiplier));
 
                 var db = GameManager.UnlockableContentDatabase;
-                var rock3 = db[EAsteroidType.Rock][2];
-                Assert.Equal(("rock-003", EUnlockType.Galaxy, 2), (rock3.GUID, rock3.UnlockType, rock3.Index));
+                var rock = db[EAsteroidType.Rock]; // Gas is opened by rock-016 alone
+                Assert.Equal((EUnlockType.Level, "rock-016", EUnlockType.Galaxy, 2), (rock[2].UnlockType, rock[15].GUID, rock[15].UnlockType, rock[15].Index));
                 Assert.Equal((EUnlockRewardType.Diamonds, 25), (db.UnlockRewards[3].UnlockRewardType, db.UnlockRewards[3].Amount));
 
                 LocalizationManager.Initialize();

@@ -60,7 +60,7 @@ namespace Game.Tests
                 ToOptions();
                 Assert.Contains("OptionsTitle  text=\"Options\"", Play.Do("show"));
                 var screen = Play.Do("click OptionsLanguageButton", "wait 1", "click LanguageGerman", "wait 1", "show");
-                foreach (var text in new[] { "Labore", "Optionen", "Musik", "Sprache", "Datenschutz" })
+                foreach (var text in new[] { "Labore", "Optionen", "Musik", "Sprache", "Datenschutz", "Zurück" })
                     Assert.Contains("text=\"" + text + "\"", screen);
                 Assert.DoesNotContain("text=\"Laboratories\"", screen);
                 // An id the file lacks shows the manager's marker for a missing id.
