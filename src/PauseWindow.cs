@@ -22,27 +22,27 @@ public partial class PauseWindow : Window
         Level currentLevel = asteroid.Level;
 
         Transform[] objectiveBaseTransforms = new Transform[]{
-            GameObject.Find("ResultScreen_ObjectiveBase_1").transform,
-            GameObject.Find("ResultScreen_ObjectiveBase_2").transform,
-            GameObject.Find("ResultScreen_ObjectiveBase_3").transform
+            transform.Find("ResultScreen_ObjectiveBase_1"),
+            transform.Find("ResultScreen_ObjectiveBase_2"),
+            transform.Find("ResultScreen_ObjectiveBase_3")
         };
 
         Transform[] objectiveItemTransforms = new Transform[]{
-            GameObject.Find("ResultScreen_ObjectiveItem_1").transform,
-            GameObject.Find("ResultScreen_ObjectiveItem_2").transform,
-            GameObject.Find("ResultScreen_ObjectiveItem_3").transform
+            transform.Find("ResultScreen_ObjectiveBase_1/ResultScreen_ObjectiveItem_1"),
+            transform.Find("ResultScreen_ObjectiveBase_2/ResultScreen_ObjectiveItem_2"),
+            transform.Find("ResultScreen_ObjectiveBase_3/ResultScreen_ObjectiveItem_3")
         };
 
         Transform[] objectiveTextTransforms = new Transform[]{
-            GameObject.Find("ResultScreen_ObjectiveText_1").transform,
-            GameObject.Find("ResultScreen_ObjectiveText_2").transform,
-            GameObject.Find("ResultScreen_ObjectiveText_3").transform
+            transform.Find("ResultScreen_ObjectiveBase_1/ResultScreen_ObjectiveText_1"),
+            transform.Find("ResultScreen_ObjectiveBase_2/ResultScreen_ObjectiveText_2"),
+            transform.Find("ResultScreen_ObjectiveBase_3/ResultScreen_ObjectiveText_3")
         };
 
         Transform[] objectiveHookTransforms = new Transform[]{
-            GameObject.Find("ResultScreen_ObjectiveHook_1").transform,
-            GameObject.Find("ResultScreen_ObjectiveHook_2").transform,
-            GameObject.Find("ResultScreen_ObjectiveHook_3").transform
+            transform.Find("ResultScreen_ObjectiveBase_1/ResultScreen_ObjectiveHook_1"),
+            transform.Find("ResultScreen_ObjectiveBase_2/ResultScreen_ObjectiveHook_2"),
+            transform.Find("ResultScreen_ObjectiveBase_3/ResultScreen_ObjectiveHook_3")
         };
 
         for (int i = 0; i < 3; ++i)
@@ -87,9 +87,9 @@ public partial class PauseWindow : Window
         // Health fraction for the bar scale; MaxHealth must be nonzero.
         float healthPerc = asteroid.Health / (float)asteroid.MaxHealth;
 
-        GameObject.Find("ResultScreen_AsteroidHealthBar_Health").transform.localScale = new Vector3(healthPerc, 1, 0);
+        transform.Find("ResultScreen_AsteroidHealthBar/ResultScreen_AsteroidHealthBar_Health").localScale = new Vector3(healthPerc, 1, 0);
 
-        GameObject.Find("ResultScreenButton_Text_Cost").GetComponent<Text>().text = EnergyManager.GetCost(Asteroid.Level.AsteroidType, Asteroid.LevelIndex).ToString();
+        transform.Find("PauseRestartButton/ResultScreenButton_Text_Cost").GetComponent<Text>().text = EnergyManager.GetCost(Asteroid.Level.AsteroidType, Asteroid.LevelIndex).ToString();
     }
     #endregion
 

@@ -48,7 +48,7 @@ public static class WindowPrefabs
         w.CancelButtonTextfield = Loc("Label", w.CancelButton.transform, 760, 680, 360, 110, "AttentionPanelDeny");
     }
 
-    /// <summary>Objective rows, health bar and cost text that PauseWindow and OutOfMovesWindow find by name.</summary>
+    /// <summary>Objective rows, health bar and cost text that OutOfMovesWindow finds by name and PauseWindow by path.</summary>
     static void Objectives(Transform t)
     {
         for (int i = 1; i <= 3; i++)

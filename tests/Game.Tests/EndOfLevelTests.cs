@@ -121,6 +121,11 @@ public class EndOfLevelTests
             True(BaseGrid.Instance.IsPaused);
             Do("click PauseContinueButton", "wait 1");
             False(BaseGrid.Instance.IsPaused);
+            // Back closes it and, pressed again while it slides out, opens one filled the same.
+            screen = Do("key Escape", "wait 1", "key Escape", "frames 1", "key Escape", "wait 1", "show");
+            Contains("ResultScreen_ObjectiveText_1  text=\"1\"", screen);
+            Contains("ResultScreenButton_Text_Cost  text=\"2\"", screen);
+            Do("click PauseContinueButton", "wait 1");
             int energy = EnergyManager.Instance.Energy;
             Contains("\"20 / 20\"", Do("click BackButton", "wait 1", "click PauseRestartButton", "wait 4", "show"));
             Equal(new[] { energy - 2, 15 }, new[] { EnergyManager.Instance.Energy, BaseGrid.Instance.MovesLeft });
