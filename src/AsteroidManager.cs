@@ -307,7 +307,7 @@ public class AsteroidManager : MonoBehaviour
                 // The bar shows only when the level has at least one DestroyAsteroid objective.
                 for (var i = 0; i < CameraHandler.Focus.Level.Objectives.Length; i++)
                 {
-                    if (CameraHandler.Focus.Level.Objectives[i].ObjectiveType == EObjectiveType.DestroyAsteroid)
+                    if (CameraHandler.Focus.Level.Objectives[i] != null && CameraHandler.Focus.Level.Objectives[i].ObjectiveType == EObjectiveType.DestroyAsteroid)
                     {
                         hp = true;
                     }

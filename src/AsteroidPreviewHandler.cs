@@ -154,8 +154,8 @@ public class AsteroidPreviewHandler : MonoBehaviour
         {
             string text = string.Empty;
             // Indexes the three-slot session arrays by objective position, so more than three
-            // objectives would run past them. Unlike UpdateObjectiveUI, null entries are not
-            // skipped here.
+            // objectives would run past them. As in UpdateObjectiveUI, null entries are skipped.
+            if (level.Objectives[i] == null) continue;
             switch (level.Objectives[i].ObjectiveType)
             {
                 case EObjectiveType.DestroyAsteroid:

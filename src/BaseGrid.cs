@@ -716,7 +716,7 @@ public class BaseGrid : MonoBehaviour
 
         foreach (var objective in CurrentLevel.Objectives)
         {
-            if (!objective.CheckObjectiveCondition())
+            if (objective != null && !objective.CheckObjectiveCondition())
                 return false;
         }
 
@@ -739,7 +739,7 @@ public class BaseGrid : MonoBehaviour
     {
         foreach (var objective in CurrentLevel.Objectives)
         {
-            if(objective.ObjectiveType == EObjectiveType.CollectOrDestroy && 
+            if(objective != null && objective.ObjectiveType == EObjectiveType.CollectOrDestroy && 
                 objective.BlockType == EBlockType.Diamond)
             {
                 return objective.Amount;

@@ -74,6 +74,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnObjectiveLeftEmptyInTheLevelIsSkippedOnTheBeltAndInPlay()
+        {
+            Sandbox.Run(() =>
+            {
+                ToRock();
+                var level = BaseGrid.Levels[1];
+                level.Objectives = new[] { level.Objectives[0], null };
+                Play.Do("wait 1", "click Start_button", "wait 4");
+                Assert.Equal("1", Text("AsteroidPreviewTextInSession_1"));
+                Drag(2, 2, 3, 2, 4, 2);
+                Assert.Equal("17 / 20", Text("HPText"));
+                Assert.Equal(0, Play.Exceptions);
+            });
+        }
+
+        [Fact]
         public void AChainOfThreeDamagesTheAsteroidAndUsesAMoveAChainOfTwoDoesNot()
         {
             Sandbox.Run(() =>
