@@ -15,11 +15,10 @@ public class ItemStatsBar : MonoBehaviour
     {
         propertyLabel.supportRichText = true;
 
+        // The label shows the bonus, and stays empty without one.
+        string bonusText = "";
         if (bonus != 0)
         {
-            // The bonus text is built but never assigned to the label.
-            string bonusText = "";
-            
             bonusText += bonus < 0 ? "-" : "+";
 
             if (bonusTextAsPercentage == false)
@@ -27,6 +26,7 @@ public class ItemStatsBar : MonoBehaviour
             else
                 bonusText += Mathf.Abs(Mathf.Round(bonus / (max - min) * 100)) + "%";
         }
+        propertyLabel.text = bonusText;
         float statsScale = (value - min) / (max - min);
         statsBar.localScale = new Vector3(Mathf.Abs(statsScale), 1, 1);
 

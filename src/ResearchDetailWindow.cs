@@ -107,11 +107,11 @@ public class ResearchDetailWindow : Window
     public void UnlockUpgrade()
     {
         var type = researchTypes[currentPage];
-        // The level tracked is the one shown after a successful unlock (active level plus one).
+        // The level tracked is the one bought, active after a successful unlock, as for items.
         if (researchUI.TryUnlockUpgrade(researchTypes[currentPage]))
         {
             var upgrade = ResearchConfigManager.Instance.GetActiveConfig(type);
-            TrackingDNA.Instance.UpgradeResearch(type.ToString(), upgrade.Level + 1, 0);
+            TrackingDNA.Instance.UpgradeResearch(type.ToString(), upgrade.Level, 0);
         }
     }
 

@@ -20,12 +20,14 @@ namespace Game.Tests
                 var screen = Play.Do("click Research_icon 1", "wait 1", "show");
                 Assert.Contains("text=\"Energy: level 2 next\"", screen);
                 Assert.Contains("ResearchCostCredits  text=\"500\"", screen);
+                Assert.Contains("ResearchPropertyLabel  text=\"+8%\"", screen);
                 // The detail window pages with a swipe to the next unlocked research and back.
                 Assert.Contains("text=\"Comet: level 2 next\"", Play.Do("drag 900 1000 300 1000", "wait 1", "show"));
                 Assert.Contains("text=\"Energy: level 2 next\"", Play.Do("drag 300 1000 900 1000", "wait 1", "show"));
 
                 screen = Play.Do("click ResearchUpgradeButton", "wait 2", "show");
                 Assert.Equal(1, ResearchConfigManager.Instance.GetActiveConfig(EResearchType.Energy).Level);
+                Assert.Equal(1, MSDK.StandIn.Events.FindLast(e => e.Name == "RESEARCH_UPGRADED").Parameters["level"]);
                 Assert.Contains("CreditsText  text=\"100\"", screen);
                 Assert.Contains("ResearchLevel_1  text=\"2\"", screen);
                 Assert.Contains("EnergyText  text=\"22/23\"", screen);
