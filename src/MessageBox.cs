@@ -92,10 +92,12 @@ public class MessageBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Calling it twice decrements the counter twice.
+    /// A box already fading out is not counted down again.
     /// </summary>
     public void Close()
     {
+        if (MessageBoxState == EMessageBoxState.FadeOut)
+            return;
         MessageBoxState = EMessageBoxState.FadeOut;
         MessageBox.OpenMessageBoxes--;
     }

@@ -120,7 +120,7 @@ public partial class ResultWindow : Window
 
                     // Values from 1000 up are shown with a dot every three digits from the right,
                     // for example 2050 shows as "2.050".
-                    ResultScreenCredits.text = (ShowCredits >= 1000) ? string.Format("{0}.{1:D3}", (ShowCredits / 1000), (ShowCredits % 1000)) : string.Format("{0}", ShowCredits);
+                    ResultScreenCredits.text = ShowCredits.ToString("N0", new System.Globalization.NumberFormatInfo { NumberGroupSeparator = "." });
 
                     if (ShowCredits == Credits)
                     {

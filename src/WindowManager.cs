@@ -53,9 +53,6 @@ public class WindowManager : MonoBehaviour
         if (SceneTransition.Instance.IsFadingOut)
             return null;
 
-		// The current top is minimized before the new window is pushed.
-		MinimizeActiveWindow();
-
         foreach (Window window in WindowPrefabs)
         {
             // The first prefab assignable to T wins, so a subclass listed earlier can be returned
@@ -70,6 +67,9 @@ public class WindowManager : MonoBehaviour
 
 	private Window CreateWindow(Window window)
     {
+		// The current top is minimized before the new window is pushed, once its prefab is found.
+		MinimizeActiveWindow();
+
 		// Background and container are looked up by name on every creation, so each scene needs
 		// "WindowBackground" and "WindowContainer".
 		GameObject background = GameObject.Find("WindowBackground");
