@@ -218,8 +218,8 @@ public class BaseBlock : IBlock
         Icons.Add(EBlockType.DefaultItem, EIcon.DefaultItem, AssetHandler.Instance.DefaultItem);
         Icons.Add(EBlockType.HorizontalItem, EIcon.HorizontalItem_H, AssetHandler.Instance.HorizontalItem_H);
         Icons.Add(EBlockType.HorizontalItem, EIcon.HorizontalItem_V, AssetHandler.Instance.HorizontalItem_V);
-        Icons.Add(EBlockType.VerticalItem, EIcon.VerticalItem_V, AssetHandler.Instance.VerticalItem_H);
-        Icons.Add(EBlockType.VerticalItem, EIcon.VerticalItem_H, AssetHandler.Instance.VerticalItem_V);
+        Icons.Add(EBlockType.VerticalItem, EIcon.VerticalItem_V, AssetHandler.Instance.VerticalItem_V);
+        Icons.Add(EBlockType.VerticalItem, EIcon.VerticalItem_H, AssetHandler.Instance.VerticalItem_H);
         Icons.Add(EBlockType.CircleItem, EIcon.CircleItem, AssetHandler.Instance.CircleItem);
         Icons.Add(EBlockType.AllOfAKindItem, EIcon.AllOfAKindItem_1, AssetHandler.Instance.AllOfAKindItem_1);
         Icons.Add(EBlockType.AllOfAKindItem, EIcon.AllOfAKindItem_2, AssetHandler.Instance.AllOfAKindItem_2);

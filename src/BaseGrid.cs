@@ -1090,7 +1090,7 @@ public class BaseGrid : MonoBehaviour
                                     }
                                     comboIndex++;
 
-                                    var itemConfig = ItemConfigManager.Instance.GetActiveConfig(block.BlockType);
+                                    var itemConfig = ItemConfigManager.Instance.GetActiveConfig(block.BlockSpawnedOnDestroy);
                                     if (comboIndex > 0 && itemConfig.MinChainLength > 0 &&
                                         comboIndex % itemConfig.MinChainLength == 0)
                                     {

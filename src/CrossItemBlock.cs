@@ -16,9 +16,9 @@ public class CrossItemBlock : BaseItemBlock {
 	public override List<DamageChainElement> FindAffectedBlocks() {
 		var result = new List<DamageChainElement>();
 
-		// Radius is the grid width, and start and end are computed from Y only, then reused for
-		// the row pass.
-		var radius = BaseGrid.Instance.Width ;
+		// Radius is the longer grid side, so each pass covers its whole line; start and end are
+		// computed from Y for the column pass, then from X for the row pass.
+		var radius = Mathf.Max( BaseGrid.Instance.Width, BaseGrid.Instance.Height );
 
 		var start = Mathf.Max( GridCell.Y - radius, 0 );
 		var end = Mathf.Min( GridCell.Y + radius, BaseGrid.Instance.Height - 1 );
@@ -49,6 +49,8 @@ public class CrossItemBlock : BaseItemBlock {
 			}
 		}
 
+		start = Mathf.Max( GridCell.X - radius, 0 );
+		end = Mathf.Min( GridCell.X + radius, BaseGrid.Instance.Width - 1 );
 		for ( var x = start; x <= end; x++ ) {
 			var block = BaseGrid.Instance.Data[ x, GridCell.Y ];
 

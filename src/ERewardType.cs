@@ -8,6 +8,5 @@ public enum ERewardType
     Energy,
     None,
     Attack,
-    Diamonds = Diamond,
     HardCurrency = Diamond
 }

@@ -56,7 +56,7 @@ public class EndSequence : MonoBehaviour
 
 					// Track moves usage
 
-					if (reward.Type == ERewardType.Diamonds)
+					if (reward.Type == ERewardType.Diamond)
                     {
 						TrackingDNA.Instance.HardCurrencyFromMovesLeft += reward.Amount;
 					}

@@ -101,9 +101,10 @@ public static class RewardCalculator
             }
             else
             {
-                // If the energy won't fit, the type is re-rolled. The following if blocks then
+                // If the energy won't fit, the type is re-rolled (to Material when diamonds are
+                // not allowed). The following if blocks then
                 // fill the reward, so their order after the energy block matters.
-                resultType = Random.value < 0.5f ? ERewardType.Diamond : ERewardType.Material;
+                resultType = canGetDiamonds && Random.value < 0.5f ? ERewardType.Diamond : ERewardType.Material;
             }
         }
         if (resultType == ERewardType.Material)
