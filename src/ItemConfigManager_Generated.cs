@@ -229,9 +229,8 @@ public partial class ItemConfigManager
             // Aktualisiere die aktivierte Konfiguration
             if (PlayerPrefs.HasKey(savePrefix + type))
             {
-                // If the saved level is not in the list, GetConfigByLevel returns null and
-                // SetAsActivatedConfig throws on config.Type.
-                SetAsActivatedConfig(GetConfigByLevel(type, PlayerPrefs.GetInt(savePrefix + type)));
+                // A saved level that is no longer in the list activates level 0, as with no key.
+                SetAsActivatedConfig(GetConfigByLevel(type, PlayerPrefs.GetInt(savePrefix + type)) ?? GetFirstConfig(type));
             }
             else
             {

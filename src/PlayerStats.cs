@@ -46,8 +46,8 @@ public class PlayerStats
     private static PlayerStats instance;
 
     /// <summary>
-    /// The stats load on first access. If loading throws, the error is logged and the instance
-    /// stays null.
+    /// The stats load on first access. If loading throws, the error is logged and the defaults
+    /// are used, as on first launch.
     /// </summary>
     public static PlayerStats Instance
     {
@@ -107,6 +107,7 @@ public class PlayerStats
         {
             Debug.LogError("Sorry! Something went wrong in the Deserialization process of the PlayerStats");
             Debug.LogError(ex);
+            instance = new PlayerStats();
         }
     }
 

@@ -210,9 +210,8 @@ public partial class ResearchConfigManager
             // Aktualisiere die aktivierte Konfiguration
             if (PlayerPrefs.HasKey(savePrefix + type))
             {
-                // A saved level that is missing from the list gives null here and throws inside
-                // SetAsActivatedConfig.
-                SetAsActivatedConfig(GetConfigByLevel(type, PlayerPrefs.GetInt(savePrefix + type)));                
+                // A saved level that is missing from the list activates level 0, as with no key.
+                SetAsActivatedConfig(GetConfigByLevel(type, PlayerPrefs.GetInt(savePrefix + type)) ?? GetFirstConfig(type));                
             }
             else
             {
