@@ -130,14 +130,14 @@ public class BaseLineBlocker : ILineBlocker
                     break;
             }
 
-            // Unknown icons fall back to the sprite stored under EIcon.Default.
+            // Unknown icons fall back to the sprite stored under EIcon.DefaultLineBlocker.
             if ( Icons.ContainsKey( icon ) )
             {
                 return Icons[icon];
             }
             else
             {
-                return Icons[EIcon.Default];
+                return Icons[EIcon.DefaultLineBlocker];
             }
         }
     }

@@ -15,6 +15,8 @@ public class FlashPostEffect : MonoBehaviour
 
 	float time;
 
+	Coroutine flash;
+
 	[Range(0, 1)]
 	public float Intensity = 0.35f;
 
@@ -31,7 +33,9 @@ public class FlashPostEffect : MonoBehaviour
 	{
 		IsFlashing = true;
 		time = 0;
-		StartCoroutine(ExecuteFlash(duration));
+		// A flash still running is stopped, so only one coroutine advances the shared timer.
+		if (flash != null) StopCoroutine(flash);
+		flash = StartCoroutine(ExecuteFlash(duration));
 	}
 
 	public void FlashSin()

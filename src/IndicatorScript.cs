@@ -82,7 +82,8 @@ public class IndicatorScript : MonoBehaviour {
         // Rotation follows the system's playback time, 72 degrees per second plus 27, so
         // successive spawns fan out.
         particle.Rotate(0, 0, 72 * transform.GetComponent<ParticleSystem>().time + 27);
-        // Items are queued but never dequeued here.
+        // Indicators already destroyed are dropped from the front, so the queue holds live ones only.
+        while (FloatingIndicatorQueue.Count > 0 && FloatingIndicatorQueue.Peek() == null) FloatingIndicatorQueue.Dequeue();
         FloatingIndicatorQueue.Enqueue(particle);
     }
 }

@@ -58,7 +58,7 @@ public class InputHandler : MonoBehaviour {
 				// A tap is a touch of at most 0.2 s that moved at most 8 pixels and did not end
 				// over UI.
 				if(TouchDuration <= 0.2f) {
-					if(FingerDrag.magnitude <= 8 && !EventSystem.current.IsPointerOverGameObject()) {
+					if(FingerDrag.magnitude <= 8 && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)) {
 						Tapped = true;
 					}
 				}
@@ -68,7 +68,6 @@ public class InputHandler : MonoBehaviour {
 				break;
 			case TouchPhase.Stationary:
 				InputState = EInputState.Stationary;
-				StationaryDuration += Time.deltaTime;
 				TouchDuration += Time.deltaTime;
 				IsPointerOverGameobject = EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
 				break;
@@ -97,7 +96,8 @@ public class InputHandler : MonoBehaviour {
 				float direction = Vector2.Angle(touch0PrevPos, touch1PrevPos);
 
 				// Pinch counts only when both fingers move in nearly opposite directions (angle
-				// over 170 degrees) and neither has just started.
+				// over 170 degrees) and neither has just started; fingers held still report none.
+				PinchToZoomValue = 0;
 				if(Input.GetTouch(0).phase != TouchPhase.Began && Input.GetTouch(1).phase != TouchPhase.Began && direction > 170) {
 					if(currentTouchDistance < PinchToZoomDistance) {
 						PinchToZoomValue = -1;
@@ -115,7 +115,7 @@ public class InputHandler : MonoBehaviour {
 			PinchToZoomValue = 0;
 		}
 
-		// Stationary time also grows in the switch above, so it rises twice as fast as real time.
+		// Stationary time grows here only, once a frame.
 		if(InputState == EInputState.Stationary) {
 			StationaryDuration += Time.deltaTime;
 		} else {

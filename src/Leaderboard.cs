@@ -24,8 +24,10 @@ public class Leaderboard {
 	public static void Add(string name, int points)
 	{
         Leaderboard.Content.Add(new LeaderboardEntry(name, points));
+		// Highest first, so a new score takes its rank in the five that Export writes.
+		Leaderboard.Content.Sort((a, b) => b.Points.CompareTo(a.Points));
 
-		// Only the last entry is trimmed; entries are not sorted here.
+		// The last (lowest) entry is trimmed.
 		if(Leaderboard.Content.Count > Leaderboard.maxEntries)
 			Leaderboard.Content.RemoveAt(Leaderboard.Content.Count-1);
 	}

@@ -71,7 +71,7 @@ public class Level
         int index = 0;
         var props = type.GetProperties(System.Reflection.BindingFlags.Static |
             System.Reflection.BindingFlags.Public);
-        List<int> v = new List<int>();
+        List<object> v = new List<object>();
 
         foreach (var p in props)
         {

@@ -17,7 +17,7 @@ public class LevelManager : MonoBehaviour {
 		{4, new int[]{13, 46, 5, 18}},
 		{5, new int[]{14, 48, 6, 19}},
 		{6, new int[]{15, 50, 6, 20}},
-		{7, new int[]{16, 42, 7, 21}},
+		{7, new int[]{16, 52, 7, 21}},
 		{8, new int[]{17, 54, 7, 22}},
 		{9, new int[]{18, 56, 8, 22}},
 		{10,new int[]{19, 58, 8, 23}},

@@ -83,13 +83,15 @@ public class Player : MonoBehaviour
 					MultiplierValue = key.Value;
 
 				} else {
-					// The indicator is updated only when a larger key is reached. Combos of 45 or
-					// more set the value but leave the text unchanged.
+					// The indicator is updated when a larger key is reached, or after the loop for
+					// combos of 45 or more.
 					GameObject.Find("FingerIndicatorText").GetComponent<Text>().text = "+" + (int)(MultiplierValue * 100 - 100) + "%";
 					GameObject.Find("FingerIndicator").GetComponent<CanvasGroup>().alpha = MultiplierValue > 1f ? 1 : 0;
 					return;
 				}
 			}
+			GameObject.Find("FingerIndicatorText").GetComponent<Text>().text = "+" + (int)(MultiplierValue * 100 - 100) + "%";
+			GameObject.Find("FingerIndicator").GetComponent<CanvasGroup>().alpha = MultiplierValue > 1f ? 1 : 0;
 		}
 		else
 		{

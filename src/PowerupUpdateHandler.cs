@@ -22,10 +22,8 @@ public class PowerupUpdateHandler : MonoBehaviour
     {
         if (Instances == null)
             Instances = new Dictionary<int, PowerupUpdateHandler>();
-        // When an index is already registered, the first handler stays and later ones are not
-        // added.
-        if (!Instances.ContainsKey(Index))
-            Instances.Add(Index, this);
+        // A later handler for an index replaces the earlier one (destroyed with its scene).
+        Instances[Index] = this;
     }
 
     public void UpdateUI(int itemCount, int max, int price)
