@@ -61,9 +61,10 @@ public class SpawnCalculator
         }
 
         // With only override entries their shares are stretched to fill the whole roll, so the
-        // sum starts again from 0.
+        // sum starts again from 0 against a fresh roll (the first one already fell past them all).
         scaleFactor = 1/sum;
         bar = 0;
+        foo = UnityEngine.Random.Range(0f, 1f);
         foreach (BlockTypeSpawnProbability blockSpawnProbability in overrides)
         {
             float tmp = blockSpawnProbability.SpawnCurve.Evaluate(lerp*blockSpawnProbability.SpawnCurve.keys.Last().time);
