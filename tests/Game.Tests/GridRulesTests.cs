@@ -48,7 +48,8 @@ public class GridRulesTests
         Sandbox.Run(() =>
         {
             UnlockManager.Instance.TryUnlockItem(VerticalItem);
-            Open("Rock", 4); // VerticalItem (5,5): column 5, rows 4-6
+            Open("Rock", 4); // VerticalItem (5,5): column 5, rows 4-6, drawn upright
+            Assert.Equal("VerticalItem_V", G.Cells[5, 5].GetComponent<Image>().sprite.name);
             Set(Rare, 4, 5, 6, 5); Fire(Water, 5, 3, 5, 4, 5, 5);
             Assert.Equal(1, Gone(Rare));
             Chain(Water, 2, 6, 2, 5, 2, 4, 2, 3, 2, 2, 2, 1, 2, 0); // the 6th leaves its item, held while the column refills
@@ -110,6 +111,8 @@ public class GridRulesTests
             }
             var paid = G.LevelStorage;
             Assert.True(Gone(Container) == 1 && paid.Energy + paid.RareMaterials + paid.Diamonds > 0);
+            EnergyManager.Instance.RefillEnergyComplete(); // no room for energy, diamonds barred: material
+            for (int i = 0; i < 40; i++) Assert.Equal(ERewardType.Material, RewardCalculator.CalculateContainerReward(false).Type);
             Open("Gas", 2); // debris (2,1)
             Chain(Water, 3, 0, 3, 1, 3, 2);
             Assert.Equal(1, Gone(Junk));
@@ -177,6 +180,20 @@ public class GridRulesTests
             Open("Rock", 5); Set(Container, 1, 1, 4, 1); Met("2", 0, 7, Gold); // OpenContainer 2
             Open("Gas", 1); Met("40", 4, 21); // ReduceHealthTo 20 from 60
             Open("Ice", 1); Met("30", 4, 21); // ReduceHealthBy 30 from 80
+        });
+    }
+
+    [Fact]
+    public void OverridesAloneShareTheWholeRoll()
+    {
+        Sandbox.Run(() =>
+        {
+            Open("Fire", 2); // Minerals' curve starts at 0.25; Gold gets the same, so each has half
+            G.AvailableBlockTypes.RemoveAll(p => !p.OverrideProbability);
+            G.AvailableBlockTypes.Add(new BlockTypeSpawnProbability(Gold, true, true, G.AvailableBlockTypes[0].NormalKeyframes));
+            int gold = 0;
+            for (int i = 0; i < 400; i++) gold += G.GetNextSpawnType() == Gold ? 1 : 0;
+            Assert.InRange(gold, 150, 250);
         });
     }
 

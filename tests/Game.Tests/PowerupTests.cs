@@ -58,6 +58,9 @@ namespace Game.Tests
                 for (int x = 2; x <= 4; x++)
                     for (int y = 2; y <= 4; y++) Equal(target, G.Data[x, y].BlockType);
                 Equal(1, PlayerStats.Instance.Powerups[0]);
+                Engine.LoadScene("GalaxyRock"); Play.Do("wait 1"); // the new scene's handlers show the counts
+                PowerupUpdateHandler.Instances[0].UpdateUI(1, 9, 0);
+                Contains("PowerupCountText_1  text=\"1/9\"", Play.Do("show"));
             });
         }
 

@@ -24,5 +24,25 @@ namespace Game.Tests
                 Assert.Equal(5, level.TimesPlayedSuccessful);
             });
         }
+
+        /// <summary>Unreadable stats start as on a first launch; a saved upgrade level the table lacks is level 0.</summary>
+        [Fact]
+        public void UnreadableOrStaleSavesFallBackToTheDefaults()
+        {
+            Sandbox.Run(() =>
+            {
+                PlayerPrefs.SetString("PlayerStats", "<PlayerStats><Powerups>");
+                PlayerPrefs.SetInt("ItemConfig_Water", 99);
+                PlayerPrefs.SetInt("ResearchConfig_Energy", 99);
+                Play.TutorialOff();
+                Play.ToMap();
+                Assert.Contains("== scene galaxy_map", Play.Do("show"));
+                Assert.Equal((0, 2), (Play.Exceptions, PlayerStats.Instance.Powerups[0]));
+                var items = ItemConfigManager.Instance;
+                Assert.Same(items.GetFirstConfig(EBlockType.Water), items.GetActiveConfig(EBlockType.Water));
+                Assert.Same(items.GetFirstConfig(EBlockType.Gold), items.GetActiveConfig(EBlockType.Gold));
+                Assert.Same(ResearchConfigManager.Instance.GetFirstConfig(EResearchType.Energy), ResearchConfigManager.Instance.GetActiveConfig(EResearchType.Energy));
+            });
+        }
     }
 }
