@@ -189,8 +189,7 @@ public static class ChannelLogger
     [Conditional("CHANNEL_LOGGER")]
     public static void Log(EChannel _channel, GameObject _go, string _msg, params object[] _args)
     {
-        // _channel is not used here; the message is always routed to Default with Info verbosity.
-        LogMessage(ELogLevel.Info, EChannel.Default, EVerbosity.Info,_go, _args.Length == 0 ? _msg : string.Format(_msg, _args));
+        LogMessage(ELogLevel.Info, _channel, EVerbosity.Info,_go, _args.Length == 0 ? _msg : string.Format(_msg, _args));
     }
 
 
@@ -251,8 +250,7 @@ public static class ChannelLogger
     [Conditional("CHANNEL_LOGGER")]
     public static void LogWarning(EChannel _channel, GameObject _go, string _msg, params object[] _args)
     {
-        // _channel is not used; the message goes to Default.
-        LogMessage(ELogLevel.Warning, EChannel.Default, EVerbosity.Warning, _go, _args.Length == 0 ? _msg : string.Format(_msg, _args));
+        LogMessage(ELogLevel.Warning, _channel, EVerbosity.Warning, _go, _args.Length == 0 ? _msg : string.Format(_msg, _args));
     }
 
     [Conditional("CHANNEL_LOGGER")]
@@ -293,15 +291,13 @@ public static class ChannelLogger
     [Conditional("CHANNEL_LOGGER")]
     public static void LogError(EChannel _channel, string _msg, params object[] _args)
     {
-        // _channel is not used; the message goes to Default.
-        LogMessage(ELogLevel.Error, EChannel.Default, EVerbosity.Error, _args.Length == 0 ? _msg : string.Format(_msg, _args));
+        LogMessage(ELogLevel.Error, _channel, EVerbosity.Error, _args.Length == 0 ? _msg : string.Format(_msg, _args));
     }
 
     [Conditional("CHANNEL_LOGGER")]
     public static void LogError(EChannel _channel, GameObject _go, string _msg, params object[] _args)
     {
-        // _channel is not used; the message goes to Default.
-        LogMessage(ELogLevel.Error, EChannel.Default, EVerbosity.Error, _go, _args.Length == 0 ? _msg : string.Format(_msg, _args));
+        LogMessage(ELogLevel.Error, _channel, EVerbosity.Error, _go, _args.Length == 0 ? _msg : string.Format(_msg, _args));
     }
 
 
@@ -329,7 +325,7 @@ public static class ChannelLogger
     [Conditional("CHANNEL_LOGGER")]
     public static void Assert(bool _condition, string _msg, params object[] _args)
     {
-        // A null _args array makes string.Format throw when the assertion fails.
+        // A null _args array throws when the assertion fails.
         AssertInternal(_condition, ChannelLogger.EChannel.Default, _msg, _args);
     }
 
@@ -347,13 +343,13 @@ public static class ChannelLogger
         if (!_condition)
         {
             string _msg = _obj is string ? (string)_obj : _obj.ToString();
-            // The callstack is appended before formatting, so braces in frame text such as generic
-            // method names can break string.Format.
-            _msg += "\n" + GenerateCallstack();
+            // Formatted before the callstack is appended, and used verbatim with no args, so braces
+            // in the message or in frame text cannot break string.Format.
+            _msg = (_args.Length == 0 ? _msg : string.Format(_msg, _args)) + "\n" + GenerateCallstack();
 
             // Always logged at Error level and Error verbosity, so it passes any channel threshold
             // except Disable.
-            LogMessage(ChannelLogger.ELogLevel.Error, _channel, ChannelLogger.EVerbosity.Error, string.Format(_msg, _args));
+            LogMessage(ChannelLogger.ELogLevel.Error, _channel, ChannelLogger.EVerbosity.Error, _msg);
         }
     }
 
@@ -362,9 +358,9 @@ public static class ChannelLogger
         if (!_condition)
         {
             string _msg = _obj is string ? (string)_obj : _obj.ToString();
-            _msg += "\n" + GenerateCallstack();
+            _msg = (_arg0 == null && _arg1 == null && _arg2 == null ? _msg : string.Format(_msg, _arg0, _arg1, _arg2)) + "\n" + GenerateCallstack();
 
-            LogMessage(ChannelLogger.ELogLevel.Error, _channel, ChannelLogger.EVerbosity.Error, string.Format(_msg, _arg0, _arg1, _arg2));
+            LogMessage(ChannelLogger.ELogLevel.Error, _channel, ChannelLogger.EVerbosity.Error, _msg);
         }
     }
 

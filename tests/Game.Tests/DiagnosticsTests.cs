@@ -47,10 +47,19 @@ namespace Game.Tests
                 ChannelLogger.LogWarning(ChannelLogger.EChannel.Combat, "hit {0}", 5);
                 ChannelLogger.Log(ChannelLogger.EChannel.Combat, ChannelLogger.EVerbosity.Info, "too low");
                 ChannelLogger.Log(ChannelLogger.EChannel.Combat, ChannelLogger.EVerbosity.Error, "loud");
+                // The overloads with a context object or a plain error keep the channel too.
+                var go = new GameObject("Context");
+                ChannelLogger.Log(ChannelLogger.EChannel.Combat, go, "low too");
+                ChannelLogger.LogWarning(ChannelLogger.EChannel.Combat, go, "warned");
+                ChannelLogger.LogError(ChannelLogger.EChannel.Combat, "failed {0}", 2);
+                ChannelLogger.LogError(ChannelLogger.EChannel.Combat, go, "failed");
+                ChannelLogger.Assert(false, "no {brace}");
 
-                Assert.Matches(@"^\[.+\]-\[Combat:Warning\] : hit 5$", Assert.Single(custom));
-                Assert.Matches(@"^Log \[.+\]-\[Combat:Error\] : loud$", Assert.Single(debug));
-                Assert.Equal(new[] { "Combat:hit 5", "Combat:too low", "Combat:loud" }, events);
+                Assert.Equal(new[] { "Combat:Warning] : hit 5", "Combat:Warning] : warned" }, custom.Select(c => c.Split("-[")[1]));
+                Assert.Equal(new[] { "Log Combat:Error] : loud", "Error Combat:Error] : failed 2", "Error Combat:Error] : failed", "Error Default:Error] : no {brace}" },
+                    debug.Select(d => d.Split(' ')[0] + " " + d.Split("-[")[1].Split('\n')[0]));
+                Assert.Equal(new[] { "Combat:hit 5", "Combat:too low", "Combat:loud", "Combat:low too", "Combat:warned", "Combat:failed 2", "Combat:failed", "Default:no {brace}" },
+                    events.Select(e => e.Split('\n')[0]));
             });
         }
 
