@@ -224,7 +224,8 @@ public class TrackingFlurry
         }
 
         if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork) {
-            var telephonyManager = new AndroidJavaObject ("android.telephony.TelephonyManager");
+            var activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity");
+            var telephonyManager = activity.Call<AndroidJavaObject> ("getSystemService", "phone");
             var networkType = telephonyManager.Call<int> ("getNetworkType");
 
             switch (networkType) {
@@ -375,12 +376,12 @@ public class TrackingFlurry
     }
 
     /// <summary>
-    /// The flag guards against adding play time twice. This path does not check isSessionStarted,
-    /// so time already added by END_SESSION can be added again.
+    /// The flag guards against adding play time twice, and a session already ended by END_SESSION
+    /// has had its time added.
     /// </summary>
     public void OnApplicationQuit()
     {
-        if (!isApplicationQuit) {
+        if (!isApplicationQuit && isSessionStarted) {
             isApplicationQuit = true;
             calculateGlobalTime();
         }

@@ -35,8 +35,13 @@ namespace Game.Tests
                 Play.Do("frames 1");
                 Assert.True(Store.Instance.isStoreReady);
                 Assert.NotEmpty(Store.Instance.DiamondPacks);
-                Play.Do("pause");
+                Play.Do("wait 2", "pause");
                 Assert.Contains(MSDK.StandIn.Events, e => e.Name == "SESSION_COMPLETED");
+                // The session ended at the pause has its time counted once, not again at the quit.
+                var played = PlayerPrefs.GetFloat("GloabalPlayTime_StoredValue");
+                Play.Do("wait 5", "quit");
+                Assert.True(played > 1);
+                Assert.Equal(played, PlayerPrefs.GetFloat("GloabalPlayTime_StoredValue"));
             });
         }
 
