@@ -36,21 +36,20 @@ public class TimeManager : MonoBehaviour
         }
         else
         {
-            onlineTimeReceived = true;
-            // The response must be a plain integer, read as seconds. Parse throws on anything
-            // else.
-            onlineTime = Int32.Parse(www.text);
+            // The response must be a plain integer, read as Unix seconds; anything else leaves the
+            // device clock in use.
+            onlineTimeReceived = Int32.TryParse(www.text, out onlineTime);
         }
     }
 
     /// <summary>
-    /// Adds the server seconds to DateTime's zero value and adds the time since app start.
+    /// Adds the server seconds to the Unix epoch (UTC) and adds the time since app start.
     /// </summary>
     public DateTime CurrentTime()
     {
         if (onlineTimeReceived)
         {
-            DateTime result = new DateTime() + TimeSpan.FromSeconds(onlineTime) +
+            DateTime result = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc) + TimeSpan.FromSeconds(onlineTime) +
                               TimeSpan.FromSeconds(Time.realtimeSinceStartup);
             return result;
         }
