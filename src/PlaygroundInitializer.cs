@@ -86,7 +86,7 @@ public class PlaygroundInitializer : MonoBehaviour
 	
 	/// <summary>
 	/// These events are static, so every instance's handlers run whenever any instance starts or
-	/// destroys Playground.
+	/// destroys Playground, until OnDestroy unsubscribes them.
 	/// </summary>
 	PlaygroundInitializer()
 	{
@@ -305,6 +305,8 @@ public class PlaygroundInitializer : MonoBehaviour
 	void OnDestroy()
 	{
 		DestroyPlayground();
+		OnPostPlaygroundStart -= new PostPlaygroundStart(RegisterEventHandler);
+		OnPrePlaygroundDestroy -= new PrePlaygroundDestroy(UnregisterEventHandler);
 	}
 
 

@@ -72,6 +72,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADestroyedInitializerNoLongerAnswersTheNextStartsFlows()
+        {
+            Sandbox.Run(() =>
+            {
+                static PlaygroundInitializer Initializer(string name)
+                {
+                    var go = new GameObject(name);
+                    go.SetActive(false);
+                    go.AddComponent<PlaygroundValueInitializer>();
+                    var pg = go.AddComponent<PlaygroundInitializer>();
+                    go.SetActive(true);                 // Awake starts Playground
+                    return pg;
+                }
+                Play.TutorialOff();
+                Program.Boot();
+                Play.Do("wait 1");
+                Object.Destroy(Initializer("Old").gameObject);
+                Play.Do("frames 1");
+                var pg = Initializer("New");
+                pg.blurMethod = PlaygroundInitializer.BlurMethod.None;
+                pg.LaunchAuthentication();
+                Play.Do("wait 1");
+                Assert.True(SignIn.IsSignedIn);
+                Assert.Equal(0, Play.Exceptions);       // the destroyed one's flow handler finds no BlackFade
+            });
+        }
+
+        [Fact]
         public void HasHDGameReportsWhetherTheProfileOwnsTheCompanion()
         {
             Sandbox.Run(() =>
