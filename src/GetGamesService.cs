@@ -28,6 +28,11 @@ public class GetGamesService
 			if (ex.Response != null) {
 				string responseFromServer = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
 				Debug.Log(responseFromServer);
+				ex.Response.Close();
+			}
+			// The owned game could not be confirmed, so the caller hears it is missing.
+			if (OnServiceComplete != null) {
+				OnServiceComplete(false);
 			}
 		}
 

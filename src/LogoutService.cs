@@ -21,6 +21,7 @@ public class LogoutService
             if (ex.Response != null) {
                 string responseFromServer = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
                 Debug.Log(responseFromServer);
+                ex.Response.Close();
             }
         }
     }

@@ -24,6 +24,7 @@ public class NotificationService
             if (ex.Response != null) {
                 string responseFromServer = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
                 Debug.Log(responseFromServer);
+                ex.Response.Close();
             }
         }
     }
@@ -38,6 +39,7 @@ public class NotificationService
             if (ex.Response != null) {
                 string responseFromServer = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
                 Debug.Log(responseFromServer);
+                ex.Response.Close();
             }
         }
     }

@@ -68,6 +68,7 @@ public class ResourceTransferService
             {
                 String response = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
                 Debug.Log(response);
+                ex.Response.Close();
             }
         }
     }

@@ -156,11 +156,14 @@ namespace Game.Tests
                 var session = SignedIn();
                 Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error) Results.Add(text); };
                 Gateway.Stop();
-                new GetGamesService(session).HasHDGame();
+                var games = new GetGamesService(session);
+                games.OnServiceComplete += owns => Results.Add("owns " + owns);
+                games.HasHDGame();
                 new ResourceTransferService(session).SendResources(1, 1, 1, 1);
                 new LogoutService(session).Logout();
                 new NotificationService(session).SendResourcesUpdated();
                 Assert.Equal(4, Results.Count(r => r.StartsWith("Critical error")));
+                Assert.Equal(1, Results.Count(r => r == "owns False"));
                 Assert.Empty(Gateway.Requests);
             });
         }
