@@ -13,9 +13,12 @@ public class LocalizedString
     {
         ID = id;
 
-        // The static event keeps a reference to this instance, so every LocalizedString stays
-        // subscribed and reachable for the rest of the run.
-        LocalizationManager.OnLanguageChanged += new LanguageChangedDelegate(Update);
+        // The static event holds this instance only weakly, so an unused LocalizedString can be
+        // collected; its handler then unsubscribes itself at the next language change.
+        System.WeakReference self = new System.WeakReference(this);
+        LanguageChangedDelegate update = null;
+        update = () => { LocalizedString s = self.Target as LocalizedString; if (s != null) s.Update(); else LocalizationManager.OnLanguageChanged -= update; };
+        LocalizationManager.OnLanguageChanged += update;
     }
 
     // Eigenschaften

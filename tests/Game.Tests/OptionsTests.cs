@@ -19,6 +19,7 @@ namespace Game.Tests
         }
 
         static Window Top => WindowManager.Instance.ActiveWindow;
+        static System.WeakReference Dropped() => new System.WeakReference((LocalizedString)"OptionsHeadline");
 
         [Fact]
         public void SoundMusicAndNotificationTogglesAreSavedOnCloseAndBackAndReadNextStart()
@@ -59,9 +60,14 @@ namespace Game.Tests
             {
                 ToOptions();
                 Assert.Contains("OptionsTitle  text=\"Options\"", Play.Do("show"));
+                LocalizedString title = "OptionsHeadline";
+                var dropped = Dropped();
                 var screen = Play.Do("click OptionsLanguageButton", "wait 1", "click LanguageGerman", "wait 1", "show");
                 foreach (var text in new[] { "Labore", "Optionen", "Musik", "Sprache", "Datenschutz", "Zurück" })
                     Assert.Contains("text=\"" + text + "\"", screen);
+                // A LocalizedString in use follows the language; one no longer used is freed.
+                System.GC.Collect();
+                Assert.Equal(("Optionen", false), (title.Text, dropped.IsAlive));
                 Assert.DoesNotContain("text=\"Laboratories\"", screen);
                 // An id the file lacks shows the manager's marker for a missing id.
                 Assert.Equal("language found", LocalizationManager.GetLocalizedText("OptionsNoSuchText"));
