@@ -155,7 +155,8 @@ public class TutorialUniqueEventData
 	public EGameAction GameAction { get; set; }
 
 	/// <returns>The type of the event</returns>
-	/// <value>The type of the event</value>
+	/// <value>The type of the event; not saved, as XmlSerializer cannot write a Type</value>
+	[XmlIgnore]
 	public Type EventType { get; set; }
 
 	/// <returns><c>true</c>, if the event had already triggered, <c>false</c> otherwise.</returns>

@@ -136,11 +136,15 @@ public class TutorialManager : MonoBehaviour
 	{
 		//check if already triggered
 		TutorialUniqueEventData uniqueEvent = new TutorialUniqueEventData(gameAction, typeof(TutorialUniqueEvent));
-		if (uniqueEvent.HasTriggered)
+		if (TutorialData.Instance.UniqueEventProgress.Exists(e => e.GameAction == gameAction && e.HasTriggered))
 			return false;
 
 		//create event
 		TutorialUniqueEvent eventInstance = TutorialEventFactory.CreateInstance(uniqueEvent);
+		//store it as triggered
+		uniqueEvent.HasTriggered = true;
+		TutorialData.Instance.UniqueEventProgress.Add(uniqueEvent);
+		TutorialData.Save(TutorialData.Instance);
 		return true;
 	}
 

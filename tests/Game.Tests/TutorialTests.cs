@@ -137,5 +137,24 @@ namespace Game.Tests
                 Equal(((ETutorialStep.FirstLevel, 3), "17 / 20"), (Step(), Text("HPText")));
             });
         }
+
+        [Fact]
+        public void AUniqueEventSpawnsOnceAndIsStillSpentAfterANewStart()
+        {
+            var dir = Sandbox.NewDataDir();
+            Sandbox.Run(dir, () =>
+            {
+                Play.ToMap();
+                var tm = TutorialManager.Instance;
+                Equal((true, false), (tm.TrySpawnUniqueEvent(EGameAction.GalaxyUnlock), tm.TrySpawnUniqueEvent(EGameAction.GalaxyUnlock)));
+                Play.Do("quit");
+            });
+            Sandbox.Run(dir, () =>
+            {
+                Play.ToMap();
+                var tm = TutorialManager.Instance;
+                Equal((false, true), (tm.TrySpawnUniqueEvent(EGameAction.GalaxyUnlock), tm.TrySpawnUniqueEvent(EGameAction.ItemUnlock)));
+            });
+        }
     }
 }
