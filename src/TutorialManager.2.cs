@@ -264,7 +264,7 @@ public struct Child
 	private static Single Scaler;
 
 	//Set the Parent and Index(-1 to get parent itself)
-	public Child(Transform parent, Int32 index)
+	public Child(Transform parent, Int32 index) : this()
 	{
 		this.Parent = parent;
 		this.Index = index;

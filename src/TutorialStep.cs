@@ -59,7 +59,8 @@ public class TutorialStep
     /// </summary>
     public bool Update(int newProgress=0) {
         Progress=newProgress;
-        Elements=UpdateProgress().ToList();
+        var elements=UpdateProgress();
+        Elements=elements!=null ? elements.ToList() : new List<ITutorialElement>();
         return true;
     }
     /// <summary>
