@@ -156,6 +156,9 @@ public class AlphaRecorder : MonoBehaviour
 				}
 			}
 		}
+
+		Destroy(tex);
+		Destroy(result);
 	}
 
 	void Capture()
@@ -167,17 +170,17 @@ public class AlphaRecorder : MonoBehaviour
 		tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 		tex.Apply();
 
-		// Crop bounds are exclusive of maxX and maxY, so the frame is (maxX - minX) by (maxY -
-		// minY) pixels.
-		Texture2D result = new Texture2D(maxX - minX, maxY - minY, TextureFormat.RGBAFloat, false);
+		// Crop bounds include maxX and maxY, so the frame is (maxX - minX + 1) by (maxY - minY + 1)
+		// pixels.
+		Texture2D result = new Texture2D(maxX - minX + 1, maxY - minY + 1, TextureFormat.RGBAFloat, false);
 
 		Color resultColor = Color.clear;
 
 		width /= 2;
 
-		for (int y = minY; y < maxY; y++)
+		for (int y = minY; y <= maxY; y++)
 		{
-			for (int x = minX; x < maxX; x++)
+			for (int x = minX; x <= maxX; x++)
 			{
 				Color texColor = tex.GetPixel(x + width, y);
 				float alpha = texColor.r - tex.GetPixel(x, y).r;
@@ -223,8 +226,8 @@ public class AlphaRecorder : MonoBehaviour
 		int columns = (int)Mathf.Ceil(Mathf.Sqrt(frames.Count));
 		int rows = (int) Mathf.Ceil((float)frames.Count / columns);
 
-		int width = maxX - minX;
-		int height = maxY - minY;
+		int width = maxX - minX + 1;
+		int height = maxY - minY + 1;
 
 		Texture2D spritesheet = new Texture2D(width * columns, height * rows, TextureFormat.RGBAFloat, false);
 		Color32[] pixels = new Color32[spritesheet.width * spritesheet.height];

@@ -94,6 +94,7 @@ public class BGMManager : MonoBehaviour {
             // Starting a new fade during one already running restarts progress at 0 and replaces
             // the incoming clip.
             crossfadeSource.clip = clip;
+            crossfadeSource.pitch = 1f;
             crossfadeSource.Play();
 
             crossFadeProgress = 0;

@@ -226,9 +226,9 @@ public class TutorialPointer : MonoBehaviour, ITutorialElement {
 			if (AbsolutePositions.Count==2) {
 				iTweenEasing=iTween.EaseType.easeInOutCubic;
 				time=Vector3.Distance(transform.position, AbsolutePositions[index])*Speed*0.01f/ScaleFactor;
-			} else if (index==0) {
+			} else if (index==1) {
 				iTweenEasing=iTween.EaseType.easeInCubic;
-			} else if (index==AbsolutePositions.Count-2) {
+			} else if (index==AbsolutePositions.Count-1) {
 				iTweenEasing=iTween.EaseType.easeOutCubic;
 			}
 			iTween.MoveTo(gameObject, iTween.Hash("position", AbsolutePositions[index], "time", time, "easeType", iTweenEasing, "oncomplete", "TweenToPoint"));
