@@ -41,7 +41,7 @@ public class EffectHelper
                 // Normalizing the offset from the cross centre gives a unit axis, e.g. (1,0) gives
                 // 180 degrees, (-1,0) 0 and (0,1) 90, so the side sprite points away from the centre.
                 var direction = ((Vector2)(e.Position - e.DestroyedBy.GridCell)).normalized;
-                var eulerAngle = new Vector3(0, 0, (direction.x + Mathf.Abs(direction.x)) * 90 + direction.y * 90);
+                var eulerAngle = new Vector3(0, 0, Mathf.Max(direction.x, 0) * 180 + direction.y * 90);
                 instance.transform.rotation = Quaternion.Euler(eulerAngle);
             }
             else if (e.DestroyedBy.BlockType == EBlockType.VerticalItem)

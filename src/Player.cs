@@ -83,13 +83,11 @@ public class Player : MonoBehaviour
 					MultiplierValue = key.Value;
 
 				} else {
-					// The indicator is updated when a larger key is reached, or after the loop for
-					// combos of 45 or more.
-					GameObject.Find("FingerIndicatorText").GetComponent<Text>().text = "+" + (int)(MultiplierValue * 100 - 100) + "%";
-					GameObject.Find("FingerIndicator").GetComponent<CanvasGroup>().alpha = MultiplierValue > 1f ? 1 : 0;
-					return;
+					break;
 				}
 			}
+			// The indicator is updated once a larger key is reached, or after the last key for
+			// combos of 45 or more.
 			GameObject.Find("FingerIndicatorText").GetComponent<Text>().text = "+" + (int)(MultiplierValue * 100 - 100) + "%";
 			GameObject.Find("FingerIndicator").GetComponent<CanvasGroup>().alpha = MultiplierValue > 1f ? 1 : 0;
 		}

@@ -55,6 +55,7 @@ namespace Game.Tests
                 ChannelLogger.LogError(ChannelLogger.EChannel.Combat, go, "failed");
                 ChannelLogger.Assert(false, "no {brace}");
 
+                Assert.All(custom.Concat(debug), m => Assert.Matches(@"^(\w+ )?\[.+\]-\[", m));
                 Assert.Equal(new[] { "Combat:Warning] : hit 5", "Combat:Warning] : warned" }, custom.Select(c => c.Split("-[")[1]));
                 Assert.Equal(new[] { "Log Combat:Error] : loud", "Error Combat:Error] : failed 2", "Error Combat:Error] : failed", "Error Default:Error] : no {brace}" },
                     debug.Select(d => d.Split(' ')[0] + " " + d.Split("-[")[1].Split('\n')[0]));
